@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class EndCredits : MonoBehaviour 
+{
+
+	public void End () 
+    {
+        // Credit cleanup is left to the HUD.
+        HUD.Instance.CleanupCredits();
+	}
+}

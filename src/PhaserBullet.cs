@@ -1,0 +1,6 @@
+/// <summary>
+/// Uses the DirectionalBullet behaviour unchanged.
+/// </summary>
+public class PhaserBullet : DirectionalBullet
+{
+}

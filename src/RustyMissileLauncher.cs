@@ -1,0 +1,55 @@
+using UnityEngine;
+
+public class RustyMissileLauncher : MonoBehaviour {
+
+    [SerializeField] private GameObject mMissile;
+
+    [SerializeField] private Transform mTip1;
+    [SerializeField] private Transform mTip2;
+    [SerializeField] private Transform mTip3;
+
+    bool mIsFiring;
+
+    public void ShootMissile(int numMissiles, RustyHubble aRusty)
+    {
+        // A new volley is ignored while one salvo is running, but the flag is only set inside each
+        // delayed burst.
+        if (!mIsFiring)
+        {
+			// This local array hides the component's transform for the rest of the method.
+			Transform[] transform = { mTip1, mTip2, mTip3 };
+
+            for (int i = 0; i < numMissiles; i++)
+            {
+				int index = i;
+
+                // Bursts start 0.65 s apart; each burst fires one missile from every tip.
+                Juice.Instance.Delay(i * 0.65f, () => {
+                    mIsFiring = true;
+                    
+					if (aRusty.Active)
+					{
+						var r2D = Random.insideUnitCircle * 5;
+						var randDir = new Vector3(index + r2D.x, r2D.y, 0);
+						var plyPos = Player.Instance.transform.position;
+						// The player's position is clamped so aim points stay on the right side
+						// and in the middle half of the screen.
+						plyPos.x = Mathf.Clamp(plyPos.x, -GameManager.Instance.ScreenExtents.x * 0.1f, GameManager.Instance.ScreenExtents.x);
+						plyPos.y = Mathf.Clamp(plyPos.y, -GameManager.Instance.ScreenExtents.y * 0.5f, GameManager.Instance.ScreenExtents.y * 0.5f);
+						// Uses tip[index], so numMissiles above 3 would go past the array; each
+						// burst lands 80% of the way toward the player plus up to 5 units of
+						// jitter.
+						var goalPos = transform[index].position - (transform[index].position - plyPos) * 0.8f + randDir;
+						for (int j = 0; j < transform.Length; j++)
+						{
+							var tip = transform[j].transform;
+							var mMissileGO = (GameObject)Instantiate(mMissile, tip.position, Quaternion.identity);
+							mMissileGO.GetComponent<RustyMissile>().MoveToTarget(goalPos);
+						}
+					}
+					mIsFiring = false;
+				}, gameObject);
+            }
+        }
+    }
+}
