@@ -9,7 +9,7 @@ public enum Quality { Low, Medium, High }
 public enum SFXTypes { MainMenuPlayGame,
         NonModalButton, ModalButton, ModalOpen, ModalClose, ButtonToggleOn, ButtonToggleOff, TabSelect, InGamePauseOpen, InGamePauseClose, ItemSelect,
         ItemEquip, ItemLocked, PurchaseItem, UpgradeItem, LevelCompleted, RegularShotgunFire, EnemyRegularShotgunFire,
-    BulletHitPop01, BulletHitPop02, BulletHitPop03, RegularShotgunHit, AsteroidHit, MissileHit, ModalFail}
+    BulletHitPop01, BulletHitPop02, BulletHitPop03, RegularShotgunHit, AsteroidHit, MissileHit, ModalFail, EquipItem_03, UnequipItem_03}
 public enum SpawnType { Left, Top, Bottom, Right }
 /// <summary>
 /// The first member has value 0 and is the default for uninitialised fields, so MainMenu is the
@@ -24,3 +24,22 @@ public enum MovementType { Linear, Sin, Kamikaze, Random, Scrollbar, AI, MindCon
 /// </summary>
 public enum UpgradeType { DamageIncrease, FireSpeed, BulletSpeed, MoveSpeed,
         CooldownReduction, Accuracy, HealthIncrease, Custom }
+/// <summary>
+/// Player is 0, the default of unset faction fields.
+/// </summary>
+public enum Faction { Player, Enemies, Bad }
+public enum ItemType { Shotgun, Attachment, Perk, Truck }
+public enum ItemUseType { None, Active }
+public enum HUDItemUseType { Attachment, Perk }
+public enum Difficulty { Easy, Medium, Hard }
+public enum EnemySpawnPattern { None, LeftRight, LeftRight2, LeftRightUniform, LeftRightUniform2, UpDown, ScatteredFromPosition }
+public enum DamageAmount { None, Small, Medium, Large, Custom }
+public enum BGType { Junk, Stars, Planet, Gas }
+public enum LaserType { Straight, Targeted }
+public enum AttachmentMountPoint { Top }
+public enum AudioType { SoundEffect, Music }
+/// <summary>
+/// The scenes by build index.
+/// </summary>
+public enum Scenes { Splash, MainMenu, Loading, Game }
+public enum TutorialSteps { Tute_Completed = 100 }

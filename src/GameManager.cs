@@ -6,7 +6,6 @@ using System.Linq;
 using MKGlowSystem;
 
 
-public enum State { Bay, InGame }; //What State is the Game in?
 
 [RequireComponent(typeof(Shop))][RequireComponent(typeof(LevelManager))] //THe main class that manages everything.
 public class GameManager : MonoBehaviour {
@@ -137,7 +136,7 @@ public class GameManager : MonoBehaviour {
 
 	public Quality Quality {
 		get {
-			return (Quality)PlayerPrefs.GetInt("quality", (int)Quality.Good);
+			return (Quality)PlayerPrefs.GetInt("quality", (int)Quality.High);
 		}
 	}
 
@@ -195,7 +194,7 @@ public class GameManager : MonoBehaviour {
 			PlayerPrefs.SetInt("tutorial_completed", tutorialSkipNumber);
 		}
 		if (!PlayerPrefs.HasKey("quality")) {
-			PlayerPrefs.SetInt("quality", (int)Quality.Good);
+			PlayerPrefs.SetInt("quality", (int)Quality.High);
 		}
 
 		#endregion
@@ -229,7 +228,7 @@ public class GameManager : MonoBehaviour {
 			HUD.Instance.ShowInGameDialog("Nate", "You had quite a crash there, didn't you! It also looks like Rusty Hubble stole your cargo.", delegate {
 				HUD.Instance.ShowInGameDialog("Nate","Luckily... I know where he hangs out.", delegate {
 					HUD.Instance.HighlightMapOverlay(delegate {
-						HUD.Instance.OpenBayModalHUD((int)BayModal.Map);
+						HUD.Instance.OpenBayModalHUD((int)HUD.ModalWindows.Map);
 						Juice.Instance.Delay(1, delegate {
 							mCripplingOverlay.gameObject.SetActive(false);
 						}, null);

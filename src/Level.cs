@@ -218,7 +218,7 @@ public class Level
             {
                 // The wave counts as still present while any non-player-faction object from it
                 // exists. This assumes every spawned object carries an Enemy component.
-                if (lastItemsSpawned[i] != null && lastItemsSpawned[i].GetComponent <Enemy>().Faction != EnemyFaction.Player)
+                if (lastItemsSpawned[i] != null && lastItemsSpawned[i].GetComponent <Enemy>().Faction != Faction.Player)
                 {
                     tSpawnedThisUpdate = true;
                     break;

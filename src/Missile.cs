@@ -123,7 +123,7 @@ public class Missile : BaseRecyclable
         mActive = false;
         // If there' an explosion, spawn it
         if (mOnHitExplosion != null)
-            ObjectManager.Instantiate(mOnHitExplosion, transform.position);
+            ObjectManager.Instantiate(mOnHitExplosion, transform.position, Quaternion.identity);
 
         ObjectManager.Destroy(gameObject);
     }

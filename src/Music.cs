@@ -1,9 +1,5 @@
 using UnityEngine;
 
-//What area is in the music. 
-public enum MusicAreas {
-	MainMenu, Credits, Bay, InGame, Tutorial, Boss, Rusty
-}
 
 //What Music can be played 
 public class Music : MonoBehaviour {

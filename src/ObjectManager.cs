@@ -94,8 +94,8 @@ public class ObjectManager : MonoBehaviour
             {
                 continue;
             }
-            // Skips enemy-faction units, so only the other factions are returned as targets.
-            if (enemy.Faction == FactionType.Enemy)
+            // Skips player-faction units, so only the other factions are returned as targets.
+            if (enemy.Faction == Faction.Player)
             {
                 continue;
             }

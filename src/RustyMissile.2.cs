@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class RustyMissile : BaseRecyclable
+public partial class RustyMissile
 {
     //
     // Public whatnots
@@ -63,7 +63,7 @@ public class RustyMissile : BaseRecyclable
         }
     }
 
-    void Update()
+    void Home()
     {
         if (Player.Instance.gameObject != null && mFollow)
         {
@@ -106,11 +106,11 @@ public class RustyMissile : BaseRecyclable
         mActive = false;
         // If there' an explosion, spawn it
         if (mOnHitExplosion != null)
-            ObjectManager.Instantiate(mOnHitExplosion, transform.position);
+            ObjectManager.Instantiate(mOnHitExplosion, transform.position, Quaternion.identity);
 
         ObjectManager.Destroy(gameObject);
     }
-    void OnTriggerEnter2D(Collider2D aCollider)
+    void HitPlayer(Collider2D aCollider)
     {
         // Hit player. Deduct health
         if (aCollider.gameObject == Player.Instance.gameObject)

@@ -1,13 +1,17 @@
 using UnityEngine;
 
-public class RustyMissile : MonoBehaviour {
+/// <summary>
+/// Flies to a point (MoveToTarget) or, when launched from the pool, homes in on the player
+/// (RustyMissile.2.cs).
+/// </summary>
+public partial class RustyMissile : BaseRecyclable {
 
     private float mSpeed = 10;
 
     private Collider2D mCol;
     private Vector3 mTarget;
 
-    bool mActive;
+    bool mMovingToTarget;
 
     [SerializeField] private int mDamageAmount = 5;
 
@@ -19,29 +23,37 @@ public class RustyMissile : MonoBehaviour {
     public void MoveToTarget(Vector3 aTarget)
     {
         mTarget = aTarget;
-        mActive = true;
+        mMovingToTarget = true;
     }
 
     // Update is called once per frame
     void Update () {
-        if (mActive)
+        if (mMovingToTarget)
         {
             // The lerp slows down near the target, so the missile snaps to it within 0.5 units to
             // avoid an endless approach.
             transform.position = Vector3.Lerp(transform.position, mTarget, Time.deltaTime * mSpeed);
             if (Vector3.Distance(transform.position, mTarget) < 0.5f)
             {
-                mActive = false;
+                mMovingToTarget = false;
                 transform.position = mTarget;
                 // A missile that reaches its target explodes there even if it hits nothing.
                 Deactivate();
             }
         }
+        else
+        {
+            Home();
+        }
 	}
 
     protected virtual void OnTriggerEnter2D(Collider2D aCollider)
     {
-        if (aCollider.tag.ToString() == "Player")
+        if (!mMovingToTarget)
+        {
+            HitPlayer(aCollider);
+        }
+        else if (aCollider.tag.ToString() == "Player")
         {
 			if (!Player.Instance.PlayerVisuals.Materialized)
             {
@@ -66,7 +78,7 @@ public class RustyMissile : MonoBehaviour {
 
     private void Deactivate()
     {
-        mActive = false;
+        mMovingToTarget = false;
         Instantiate(mExplosion, transform.position, Quaternion.identity);
         
         // The sorting order and collider are reset before Destroy because Destroy only takes

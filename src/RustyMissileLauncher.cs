@@ -1,6 +1,10 @@
 using UnityEngine;
 
-public class RustyMissileLauncher : MonoBehaviour {
+/// <summary>
+/// Fires salvos from its three tips at points near the player, and homing missiles from its "Tip"
+/// child (RustyMissileLauncher.2.cs).
+/// </summary>
+public partial class RustyMissileLauncher : MonoBehaviour {
 
     [SerializeField] private GameObject mMissile;
 
@@ -51,5 +55,13 @@ public class RustyMissileLauncher : MonoBehaviour {
 				}, gameObject);
             }
         }
+        // Homing missiles are staggered 0.75 seconds apart; each one checks the boss is still
+        // active at the moment it launches, so a dead boss stops the rest.
+        for (int i = 0; i < numMissiles; ++i)
+            Juice.Instance.Delay(i * 0.75f, delegate()
+            {
+                if (aRusty != null && aRusty.Active)
+                    ObjectManager.Instantiate(mMissile, mTip.position, Quaternion.identity);
+            }, gameObject);
     }
 }

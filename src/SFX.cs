@@ -46,6 +46,8 @@ public class SFX : MonoBehaviour
     [SerializeField]
     AudioClip TabSelect;
     [SerializeField] AudioClip ModalFail;
+    [SerializeField] AudioClip EquipItem_03;
+    [SerializeField] AudioClip UnequipItem_03;
 
     //ALL SFX GO ABOVE
     #endregion
@@ -154,6 +156,12 @@ public class SFX : MonoBehaviour
                 break;
             case SFXTypes.ModalFail:
                 aSource.PlayOneShot(ModalFail);
+                break;
+            case SFXTypes.EquipItem_03:
+                aSource.PlayOneShot(EquipItem_03);
+                break;
+            case SFXTypes.UnequipItem_03:
+                aSource.PlayOneShot(UnequipItem_03);
                 break;
             // Any value without a matching case plays nothing.
             default:

@@ -7,7 +7,7 @@ public class SpawnItemData : ScriptableObject
 {
 	#region EDITOR PROPERTIES
 	[SerializeField]
-	private EnemySpawnType mSpawnType;
+	private SpawnType mSpawnType;
 
 	[SerializeField]
 	private EnemySpawnPattern[] mSpawnPatterns;
@@ -74,7 +74,7 @@ public class SpawnItemData : ScriptableObject
 		get { return mActive; }
 	}
 	
-	public EnemySpawnType SpawnType
+	public SpawnType SpawnType
 	{
 		get { return mSpawnType; }
 	}

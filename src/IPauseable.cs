@@ -1,0 +1,3 @@
+public interface IPauseable {
+	void Pause(bool aPaused);
+}

@@ -1,0 +1,3 @@
+public interface ITestable {
+	void Activate(bool aActive);
+}

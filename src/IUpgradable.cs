@@ -1,0 +1,3 @@
+public interface IUpgradable {
+	void ApplyUpgrade(UpgradeValues aUpgrade);
+}

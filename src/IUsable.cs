@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public interface IUsable {
+	bool UseItem(Vector2 aPos = default(Vector2));
+}
