@@ -19,14 +19,9 @@ namespace UnityEngine {
 		public float sqrMagnitude => x * x + y * y;
 		public float magnitude => (float)Math.Sqrt(x * x + y * y);
 		public Vector2 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public void Normalize() { this = normalized; }
 		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 		public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t); }
-		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDelta) {
-			Vector2 d = target - current; float m = d.magnitude;
-			return m <= maxDelta || m == 0f ? target : current + d / m * maxDelta;
-		}
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
 		public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
 		public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
@@ -58,11 +53,9 @@ namespace UnityEngine {
 		public static Vector3 left => new Vector3(-1, 0, 0);
 		public static Vector3 right => new Vector3(1, 0, 0);
 		public static Vector3 forward => new Vector3(0, 0, 1);
-		public static Vector3 back => new Vector3(0, 0, -1);
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public void Normalize() { this = normalized; }
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
@@ -93,7 +86,6 @@ namespace UnityEngine {
 			get { switch (i) { case 0: return x; case 1: return y; case 2: return z; case 3: return w; default: throw new IndexOutOfRangeException("Invalid Vector4 index!"); } }
 			set { switch (i) { case 0: x = value; break; case 1: y = value; break; case 2: z = value; break; case 3: w = value; break; default: throw new IndexOutOfRangeException("Invalid Vector4 index!"); } }
 		}
-		public static Vector4 zero => new Vector4(0, 0, 0, 0);
 		public static bool operator ==(Vector4 a, Vector4 b) { float dx = a.x - b.x, dy = a.y - b.y, dz = a.z - b.z, dw = a.w - b.w; return dx * dx + dy * dy + dz * dz + dw * dw < 1e-10f; }
 		public static bool operator !=(Vector4 a, Vector4 b) => !(a == b);
 		public bool Equals(Vector4 o) => x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w);
@@ -124,9 +116,8 @@ namespace UnityEngine {
 			}
 			set { this = Euler(value); }
 		}
-		static float Norm360(double rad) { float d = (float)(rad * Mathf.Rad2Deg) % 360f; if (d < 0) d += 360f; return d >= 360f ? 0f : d; }
+		static float Norm360(double rad) { float d = (float)(rad * Mathf.Rad2Deg) % 360f + 0f; if (d < 0) d += 360f; return d >= 360f ? 0f : d; }
 		public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		public static float Angle(Quaternion a, Quaternion b) { float d = Math.Min(Math.Abs(Dot(a, b)), 1f); return d > 1f - 1e-6f ? 0f : (float)(Math.Acos(d) * 2 * Mathf.Rad2Deg); }
 		public static Quaternion Inverse(Quaternion q) { float n = Dot(q, q); if (n == 0) return q; return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n); }
 		static Quaternion Normalized(Quaternion q) { float m = (float)Math.Sqrt(Dot(q, q)); return m < 1e-6f ? identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m); }
 		public static Quaternion Lerp(Quaternion a, Quaternion b, float t) {
@@ -173,10 +164,6 @@ namespace UnityEngine {
 		public static Color magenta => new Color(1, 0, 1, 1);
 		public static Color grey => new Color(0.5f, 0.5f, 0.5f, 1);
 		public static Color gray => grey;
-		public float this[int i] {
-			get { switch (i) { case 0: return r; case 1: return g; case 2: return b; case 3: return a; default: throw new IndexOutOfRangeException("Invalid Color index!"); } }
-			set { switch (i) { case 0: r = value; break; case 1: g = value; break; case 2: b = value; break; case 3: a = value; break; default: throw new IndexOutOfRangeException("Invalid Color index!"); } }
-		}
 		public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t); }
 		public static Color HSVToRGB(float h, float s, float v) {
 			if (s <= 0f) return new Color(v, v, v, 1);
@@ -215,10 +202,7 @@ namespace UnityEngine {
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
-		public static readonly float Epsilon = float.Epsilon;
-		internal static string F(float f) => f.ToString("F2", CultureInfo.InvariantCulture);
+		internal static string F(float f) => f.ToString("F1", CultureInfo.InvariantCulture);
 		public static float Abs(float f) => Math.Abs(f);
 		public static int Abs(int i) => Math.Abs(i);
 		public static float Sign(float f) => f >= 0f ? 1f : -1f;
@@ -228,7 +212,6 @@ namespace UnityEngine {
 		public static float Cos(float f) => (float)Math.Cos(f);
 		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 		public static float Floor(float f) => (float)Math.Floor(f);
-		public static float Ceil(float f) => (float)Math.Ceiling(f);
 		public static float Round(float f) => (float)Math.Round(f);
 		public static int FloorToInt(float f) => (int)Math.Floor(f);
 		public static int CeilToInt(float f) => (int)Math.Ceiling(f);
@@ -268,17 +251,6 @@ namespace UnityEngine {
 	public struct Rect : IEquatable<Rect> {
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
-		public Vector2 position { get => new Vector2(x, y); set { x = value.x; y = value.y; } }
-		public Vector2 size { get => new Vector2(width, height); set { width = value.x; height = value.y; } }
-		public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
-		public Vector2 min => new Vector2(xMin, yMin);
-		public Vector2 max => new Vector2(xMax, yMax);
-		public float xMin => Math.Min(x, x + width);
-		public float xMax => Math.Max(x, x + width);
-		public float yMin => Math.Min(y, y + height);
-		public float yMax => Math.Max(y, y + height);
-		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
 		public static bool operator ==(Rect a, Rect b) => a.Equals(b);
 		public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
 		public bool Equals(Rect o) => x.Equals(o.x) && y.Equals(o.y) && width.Equals(o.width) && height.Equals(o.height);
@@ -293,13 +265,10 @@ namespace UnityEngine {
 		public Vector3 center { get => c; set => c = value; }
 		public Vector3 size { get => ext * 2f; set => ext = value * 0.5f; }
 		public Vector3 extents { get => ext; set => ext = value; }
-		public Vector3 min { get => c - ext; set => SetMinMax(value, max); }
-		public Vector3 max { get => c + ext; set => SetMinMax(min, value); }
-		public void SetMinMax(Vector3 min, Vector3 max) { ext = (max - min) * 0.5f; c = min + ext; }
+		public Vector3 min => c - ext;
+		public Vector3 max => c + ext;
 		public bool Contains(Vector3 p) { Vector3 lo = min, hi = max; return p.x >= lo.x && p.x <= hi.x && p.y >= lo.y && p.y <= hi.y && p.z >= lo.z && p.z <= hi.z; }
 		public bool Intersects(Bounds b) { Vector3 lo = min, hi = max, blo = b.min, bhi = b.max; return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z; }
-		public void Encapsulate(Vector3 p) { Vector3 lo = min, hi = max; SetMinMax(new Vector3(Math.Min(lo.x, p.x), Math.Min(lo.y, p.y), Math.Min(lo.z, p.z)), new Vector3(Math.Max(hi.x, p.x), Math.Max(hi.y, p.y), Math.Max(hi.z, p.z))); }
-		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
 		public override string ToString() => "Center: " + c + ", Extents: " + ext;
 	}
 
@@ -312,24 +281,23 @@ namespace UnityEngine {
 		public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
 	}
 	public class Gradient {
-		GradientColorKey[] ck = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
-		GradientAlphaKey[] ak = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
-		public GradientColorKey[] colorKeys { get => (GradientColorKey[])ck.Clone(); set => ck = Sorted(value, k => k.time); }
-		public GradientAlphaKey[] alphaKeys { get => (GradientAlphaKey[])ak.Clone(); set => ak = Sorted(value, k => k.time); }
-		public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
+		[SerializeField] GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
+		[SerializeField] GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
+		public GradientColorKey[] colorKeys { get => (GradientColorKey[])m_ColorKeys.Clone(); set => m_ColorKeys = Sorted(value, k => k.time); }
+		public GradientAlphaKey[] alphaKeys { get => (GradientAlphaKey[])m_AlphaKeys.Clone(); set => m_AlphaKeys = Sorted(value, k => k.time); }
 		static T[] Sorted<T>(T[] keys, Func<T, float> time) { var r = keys == null ? new T[0] : (T[])keys.Clone(); Array.Sort(r, (p, q) => time(p).CompareTo(time(q))); return r; }
 		public Color Evaluate(float t) {
 			Color c = Color.white;
-			if (ck.Length > 0) {
-				int i = 0; while (i < ck.Length && ck[i].time <= t) i++;
-				if (i == 0) c = ck[0].color; else if (i == ck.Length) c = ck[ck.Length - 1].color;
-				else { var p = ck[i - 1]; var q = ck[i]; c = Color.Lerp(p.color, q.color, q.time > p.time ? (t - p.time) / (q.time - p.time) : 0f); }
+			if (m_ColorKeys.Length > 0) {
+				int i = 0; while (i < m_ColorKeys.Length && m_ColorKeys[i].time <= t) i++;
+				if (i == 0) c = m_ColorKeys[0].color; else if (i == m_ColorKeys.Length) c = m_ColorKeys[m_ColorKeys.Length - 1].color;
+				else { var p = m_ColorKeys[i - 1]; var q = m_ColorKeys[i]; c = Color.Lerp(p.color, q.color, q.time > p.time ? (t - p.time) / (q.time - p.time) : 0f); }
 			}
 			float a = 1f;
-			if (ak.Length > 0) {
-				int i = 0; while (i < ak.Length && ak[i].time <= t) i++;
-				if (i == 0) a = ak[0].alpha; else if (i == ak.Length) a = ak[ak.Length - 1].alpha;
-				else { var p = ak[i - 1]; var q = ak[i]; a = Mathf.Lerp(p.alpha, q.alpha, q.time > p.time ? (t - p.time) / (q.time - p.time) : 0f); }
+			if (m_AlphaKeys.Length > 0) {
+				int i = 0; while (i < m_AlphaKeys.Length && m_AlphaKeys[i].time <= t) i++;
+				if (i == 0) a = m_AlphaKeys[0].alpha; else if (i == m_AlphaKeys.Length) a = m_AlphaKeys[m_AlphaKeys.Length - 1].alpha;
+				else { var p = m_AlphaKeys[i - 1]; var q = m_AlphaKeys[i]; a = Mathf.Lerp(p.alpha, q.alpha, q.time > p.time ? (t - p.time) / (q.time - p.time) : 0f); }
 			}
 			c.a = a; return c;
 		}
@@ -341,20 +309,18 @@ namespace UnityEngine {
 		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
 	}
 	public class AnimationCurve {
-		Keyframe[] k = new Keyframe[0];
+		[SerializeField] Keyframe[] m_Keys = new Keyframe[0];
 		public AnimationCurve() { }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-		public Keyframe[] keys { get => (Keyframe[])k.Clone(); set { k = value == null ? new Keyframe[0] : (Keyframe[])value.Clone(); Array.Sort(k, (p, q) => p.time.CompareTo(q.time)); } }
-		public int length => k.Length;
+		public Keyframe[] keys { get => (Keyframe[])m_Keys.Clone(); set { m_Keys = value == null ? new Keyframe[0] : (Keyframe[])value.Clone(); Array.Sort(m_Keys, (p, q) => p.time.CompareTo(q.time)); } }
 		public static AnimationCurve Linear(float t0, float v0, float t1, float v1) { float s = t1 != t0 ? (v1 - v0) / (t1 - t0) : 0f; return new AnimationCurve(new Keyframe(t0, v0, 0, s), new Keyframe(t1, v1, s, 0)); }
-		public static AnimationCurve EaseInOut(float t0, float v0, float t1, float v1) => new AnimationCurve(new Keyframe(t0, v0), new Keyframe(t1, v1));
 		// Cubic Hermite between neighbouring keys using their tangents; clamped to the end keys.
 		public float Evaluate(float t) {
-			if (k.Length == 0) return 0f;
-			if (t <= k[0].time) return k[0].value;
-			if (t >= k[k.Length - 1].time) return k[k.Length - 1].value;
-			int i = 1; while (k[i].time < t) i++;
-			Keyframe a = k[i - 1], b = k[i]; float dt = b.time - a.time;
+			if (m_Keys.Length == 0) return 0f;
+			if (t <= m_Keys[0].time) return m_Keys[0].value;
+			if (t >= m_Keys[m_Keys.Length - 1].time) return m_Keys[m_Keys.Length - 1].value;
+			int i = 1; while (m_Keys[i].time < t) i++;
+			Keyframe a = m_Keys[i - 1], b = m_Keys[i]; float dt = b.time - a.time;
 			if (dt <= 0f) return b.value;
 			if (float.IsInfinity(a.outTangent) || float.IsInfinity(b.inTangent)) return a.value;
 			float u = (t - a.time) / dt, u2 = u * u, u3 = u2 * u;

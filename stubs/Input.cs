@@ -1,0 +1,142 @@
+// Stand-in for part of the Unity engine: Input (keys, mouse, touches, all set by the host between frames),
+// KeyCode, Touch, and Camera (orthographic maths only; nothing is drawn).
+//
+// Host setters: Input.SetKey(key, down), Input.SetMouseButton(button, down), Input.SetMousePosition(screenPos),
+// Input.SetTouch(screenPos[, fingerId]) / Input.ClearTouch([fingerId]). A key or button pressed between frames
+// reads GetKeyDown on the next frame only, GetKeyUp on the frame after its release. A touch reads Began on the
+// first frame, then Moved or Stationary, and Ended on the frame after ClearTouch (then it is gone). As in Unity
+// (Input.simulateMouseWithTouches, on by default), the first touch also acts as mouse button 0.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public enum KeyCode {
+		None = 0, Backspace = 8, Tab = 9, Return = 13, Pause = 19, Escape = 27, Space = 32,
+		Comma = 44, Minus = 45, Period = 46, Slash = 47,
+		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		Equals = 61,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		Delete = 127,
+		Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9, KeypadEnter = 271,
+		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
+		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+		Mouse0 = 323, Mouse1, Mouse2,
+	}
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public struct Touch {
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public float deltaTime { get; set; }
+		public int tapCount { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	public static class Input {
+		static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_pendDown = new HashSet<KeyCode>(), s_pendUp = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>(), s_up = new HashSet<KeyCode>();
+		class Finger { public int id; public Vector2 pos, lastPos; public bool begun, ending, began; public Touch touch; }
+		static readonly List<Finger> s_fingers = new List<Finger>();
+		static readonly List<Touch> s_touches = new List<Touch>();
+		static Vector3 s_mouse;
+
+		public static bool simulateMouseWithTouches { get; set; } = true;
+
+		// ---- host setters ----
+		public static void SetKey(KeyCode key, bool down) {
+			if (down) { if (s_held.Add(key)) s_pendDown.Add(key); }
+			else if (s_held.Remove(key)) s_pendUp.Add(key);
+		}
+		public static void SetMouseButton(int button, bool down) => SetKey(KeyCode.Mouse0 + button, down);
+		public static void SetMousePosition(Vector3 screenPosition) => s_mouse = screenPosition;
+		public static void SetTouch(Vector2 screenPosition, int fingerId = 0) {
+			Finger f = s_fingers.Find(x => x.id == fingerId);
+			if (f == null || f.ending) {
+				if (f != null) s_fingers.Remove(f);
+				s_fingers.Add(new Finger { id = fingerId, pos = screenPosition, lastPos = screenPosition });
+			} else f.pos = screenPosition;
+		}
+		public static void ClearTouch(int fingerId = 0) { Finger f = s_fingers.Find(x => x.id == fingerId); if (f != null) f.ending = true; }
+		public static void ClearAllTouches() { foreach (Finger f in s_fingers) f.ending = true; }
+
+		// ---- reads ----
+		public static bool GetKey(KeyCode key) => s_held.Contains(key) || s_down.Contains(key) || (key == KeyCode.Mouse0 && MouseFromTouch(TouchPhase.Moved));
+		public static bool GetKeyDown(KeyCode key) => s_down.Contains(key) || (key == KeyCode.Mouse0 && MouseFromTouch(TouchPhase.Began));
+		public static bool GetKeyUp(KeyCode key) => s_up.Contains(key) || (key == KeyCode.Mouse0 && MouseFromTouch(TouchPhase.Ended));
+		public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
+		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
+		public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
+		public static Vector3 mousePosition => simulateMouseWithTouches && s_touches.Count > 0 ? (Vector3)s_touches[0].position : s_mouse;
+		public static int touchCount => s_touches.Count;
+		public static Touch GetTouch(int index) => s_touches[index];
+		public static Touch[] touches => s_touches.ToArray();
+		static bool MouseFromTouch(TouchPhase want) {
+			if (!simulateMouseWithTouches || s_touches.Count == 0) return false;
+			TouchPhase p = s_touches[0].phase;
+			if (want == TouchPhase.Began) return p == TouchPhase.Began;
+			if (want == TouchPhase.Ended) return p == TouchPhase.Ended || p == TouchPhase.Canceled;
+			return p != TouchPhase.Ended && p != TouchPhase.Canceled;
+		}
+
+		// ---- frame edges ----
+		internal static void BeginFrame() {
+			s_down.Clear(); s_up.Clear();
+			s_down.UnionWith(s_pendDown); s_up.UnionWith(s_pendUp);
+			s_pendDown.Clear(); s_pendUp.Clear();
+			s_touches.Clear();
+			s_fingers.RemoveAll(f => f.began && f.ending && f.touch.phase == TouchPhase.Ended);
+			foreach (Finger f in s_fingers) {
+				TouchPhase phase;
+				if (!f.began) { phase = TouchPhase.Began; f.began = true; }
+				else if (f.ending) phase = TouchPhase.Ended;
+				else phase = (f.pos - f.lastPos).sqrMagnitude > 1e-6f ? TouchPhase.Moved : TouchPhase.Stationary;
+				f.touch = new Touch { fingerId = f.id, position = f.pos, deltaPosition = f.pos - f.lastPos, deltaTime = Time.unscaledDeltaTime, tapCount = 1, phase = phase };
+				f.lastPos = f.pos;
+				s_touches.Add(f.touch);
+			}
+		}
+		internal static void EndFrame() { }
+		internal static void Reset() {
+			s_held.Clear(); s_pendDown.Clear(); s_pendUp.Clear(); s_down.Clear(); s_up.Clear();
+			s_fingers.Clear(); s_touches.Clear(); s_mouse = Vector3.zero; simulateMouseWithTouches = true;
+		}
+	}
+
+	// Orthographic maths around the camera's position (rotation is ignored); the view is Screen.width x Screen.height.
+	public partial class Camera : Behaviour {
+		public bool orthographic { get; set; } = true;
+		public float orthographicSize { get; set; } = 5f;
+		float m_aspect = -1f;
+		public float aspect { get => m_aspect > 0 ? m_aspect : (float)Screen.width / Screen.height; set => m_aspect = value; }
+		public void ResetAspect() => m_aspect = -1f;
+		public int cullingMask { get; set; } = -1;
+		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+
+		public static Camera main {
+			get {
+				Camera first = null;
+				foreach (Camera c in Engine.Live<Camera>()) {
+					if (!c.m_enabled || !c.gameObject.activeInHierarchy) continue;
+					if (c.gameObject.CompareTag("MainCamera")) return c;
+					if (first == null) first = c;
+				}
+				return first;
+			}
+		}
+
+		float HalfW => orthographicSize * aspect;
+		public Vector3 ViewportToWorldPoint(Vector3 v) {
+			Vector3 p = transform.position;
+			return new Vector3(p.x + (v.x - 0.5f) * 2f * HalfW, p.y + (v.y - 0.5f) * 2f * orthographicSize, p.z + v.z);
+		}
+		public Vector3 WorldToViewportPoint(Vector3 w) {
+			Vector3 p = transform.position;
+			return new Vector3((w.x - p.x) / (2f * HalfW) + 0.5f, (w.y - p.y) / (2f * orthographicSize) + 0.5f, w.z - p.z);
+		}
+		public Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3(s.x / Screen.width, s.y / Screen.height, s.z);
+		public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
+		public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
+		public Vector3 WorldToScreenPoint(Vector3 w) => ViewportToScreenPoint(WorldToViewportPoint(w));
+	}
+}

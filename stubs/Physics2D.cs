@@ -1,0 +1,349 @@
+// Stand-in for part of the Unity engine: 2D physics. Bodies are integrated once per fixed step (gravity
+// -9.81 x gravityScale, forces, ConstantForce2D, linear drag; kinematic bodies ignore forces and gravity but
+// move by their velocity, as in Unity; MovePosition/MoveRotation apply at the next step). There is no
+// collision response. Overlaps are tested on world AABBs (circles by distance) and give trigger messages
+// (OnTriggerEnter2D/Stay2D/Exit2D with the other collider) when either collider is a trigger, otherwise
+// collision messages (OnCollisionEnter2D/Stay2D/Exit2D with a Collision2D) when one body is dynamic; only
+// pairs where at least one side has a Rigidbody2D on itself or a parent, and not two colliders of one body.
+// Layers: the built-in ones plus the names the game uses, numbered from 8.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine {
+	public enum ForceMode2D { Force = 0, Impulse = 1 }
+	public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+
+	public struct LayerMask {
+		static readonly string[] s_names = new string[32];
+		static LayerMask() {
+			s_names[0] = "Default"; s_names[1] = "TransparentFX"; s_names[2] = "Ignore Raycast"; s_names[4] = "Water"; s_names[5] = "UI";
+			s_names[8] = "Player"; s_names[9] = "Elevated"; s_names[10] = "Glow"; s_names[11] = "ShieldLine";
+		}
+		int m_Mask;
+		public int value { get => m_Mask; set => m_Mask = value; }
+		public static implicit operator int(LayerMask mask) => mask.m_Mask;
+		public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
+		public static int NameToLayer(string layerName) => Array.IndexOf(s_names, layerName);
+		public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? s_names[layer] ?? "" : "";
+		public static int GetMask(params string[] layerNames) {
+			int m = 0;
+			foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
+			return m;
+		}
+	}
+
+	public struct RaycastHit2D {
+		public Collider2D collider { get; set; }
+		public Vector2 point { get; set; }
+		public Vector2 normal { get; set; }
+		public float distance { get; set; }
+		public float fraction { get; set; }
+		public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
+		public Transform transform => collider != null ? collider.transform : null;
+		public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
+	}
+
+	public struct ContactPoint2D {
+		public Vector2 point { get; set; }
+		public Vector2 normal { get; set; }
+		public Collider2D collider { get; set; }
+		public Collider2D otherCollider { get; set; }
+	}
+	public class Collision2D {
+		public Collider2D collider { get; internal set; }
+		public Collider2D otherCollider { get; internal set; }
+		public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
+		public Rigidbody2D otherRigidbody => otherCollider != null ? otherCollider.attachedRigidbody : null;
+		public GameObject gameObject => collider != null ? collider.gameObject : null;
+		public Transform transform => collider != null ? collider.transform : null;
+		public Vector2 relativeVelocity { get; internal set; }
+		public ContactPoint2D[] contacts { get; internal set; } = new ContactPoint2D[0];
+		public bool enabled => true;
+	}
+
+	public class Rigidbody2D : Component {
+		internal Vector2 m_force;
+		internal float m_torque;
+		internal Vector2? m_movePosition;
+		internal float? m_moveRotation;
+		public Vector2 velocity { get; set; }
+		public float angularVelocity { get; set; }
+		public float gravityScale { get; set; } = 1f;
+		public float mass { get; set; } = 1f;
+		public float drag { get; set; }
+		public float angularDrag { get; set; } = 0.05f;
+		public bool simulated { get; set; } = true;
+		public bool freezeRotation { get; set; }
+		public RigidbodyType2D bodyType { get; set; }
+		public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+		public float inertia => mass / 6f;
+		public Vector2 position {
+			get => transform.position;
+			set { Vector3 p = transform.position; transform.position = new Vector3(value.x, value.y, p.z); }
+		}
+		public float rotation { get => transform.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
+		public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
+		public void AddForce(Vector2 force, ForceMode2D mode) { if (mode == ForceMode2D.Force) m_force += force; else velocity += force / Math.Max(mass, 1e-4f); }
+		public void AddRelativeForce(Vector2 relativeForce) => AddRelativeForce(relativeForce, ForceMode2D.Force);
+		public void AddRelativeForce(Vector2 relativeForce, ForceMode2D mode) => AddForce(transform.rotation * (Vector3)relativeForce, mode);
+		public void AddTorque(float torque) => AddTorque(torque, ForceMode2D.Force);
+		public void AddTorque(float torque, ForceMode2D mode) { if (mode == ForceMode2D.Force) m_torque += torque; else angularVelocity += torque / Math.Max(inertia, 1e-4f) * Mathf.Rad2Deg; }
+		public void MovePosition(Vector2 position) => m_movePosition = position;
+		public void MoveRotation(float angle) => m_moveRotation = angle;
+		public bool IsSleeping() => false;
+		public bool IsAwake() => true;
+		public void WakeUp() { }
+		public void Sleep() { }
+
+		internal void Integrate(float dt) {
+			if (bodyType == RigidbodyType2D.Dynamic) {
+				foreach (ConstantForce2D cf in gameObject.GetComponents<ConstantForce2D>()) {
+					if (!cf.enabled) continue;
+					m_force += cf.force + (Vector2)(transform.rotation * (Vector3)cf.relativeForce);
+					m_torque += cf.torque;
+				}
+				float m = Math.Max(mass, 1e-4f);
+				velocity += (Physics2D.gravity * gravityScale + m_force / m) * dt;
+				if (drag > 0) velocity *= 1f / (1f + drag * dt);
+				angularVelocity += m_torque / Math.Max(inertia, 1e-4f) * dt * Mathf.Rad2Deg;
+				if (angularDrag > 0) angularVelocity *= 1f / (1f + angularDrag * dt);
+			}
+			m_force = Vector2.zero; m_torque = 0f;
+			if (bodyType == RigidbodyType2D.Static) { velocity = Vector2.zero; angularVelocity = 0; }
+			if (m_movePosition != null) { position = m_movePosition.Value; m_movePosition = null; }
+			else if (velocity != Vector2.zero) position += velocity * dt;
+			if (freezeRotation) angularVelocity = 0;
+			if (m_moveRotation != null) { rotation = m_moveRotation.Value; m_moveRotation = null; }
+			else if (angularVelocity != 0) transform.Rotate(0, 0, angularVelocity * dt, Space.World);
+		}
+	}
+
+	public class ConstantForce2D : Behaviour {
+		public Vector2 force { get; set; }
+		public Vector2 relativeForce { get; set; }
+		public float torque { get; set; }
+	}
+	public class Joint2D : Behaviour {
+		public Rigidbody2D connectedBody { get; set; }
+		public bool enableCollision { get; set; }
+		public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
+	}
+	public class AnchoredJoint2D : Joint2D {
+		public Vector2 anchor { get; set; }
+		public Vector2 connectedAnchor { get; set; }
+		public bool autoConfigureConnectedAnchor { get; set; } = true;
+	}
+	public class HingeJoint2D : AnchoredJoint2D { public bool useMotor { get; set; } public bool useLimits { get; set; } }
+
+	// World shape: an AABB, or a circle.
+	internal struct Shape2D {
+		public Vector2 min, max, center;
+		public float radius;
+		public bool circle;
+		public static Shape2D Box(Vector2 min, Vector2 max) => new Shape2D { min = min, max = max, center = (min + max) * 0.5f };
+		public static Shape2D Circle(Vector2 c, float r) => new Shape2D { min = c - new Vector2(r, r), max = c + new Vector2(r, r), center = c, radius = r, circle = true };
+		public static Shape2D Points(IList<Vector2> pts, float pad) {
+			if (pts.Count == 0) return Box(Vector2.zero, Vector2.zero);
+			Vector2 lo = pts[0], hi = pts[0];
+			foreach (Vector2 p in pts) { lo = new Vector2(Math.Min(lo.x, p.x), Math.Min(lo.y, p.y)); hi = new Vector2(Math.Max(hi.x, p.x), Math.Max(hi.y, p.y)); }
+			return Box(lo - new Vector2(pad, pad), hi + new Vector2(pad, pad));
+		}
+		public bool Overlaps(Shape2D o) {
+			if (circle && o.circle) return (center - o.center).sqrMagnitude <= (radius + o.radius) * (radius + o.radius);
+			if (circle) return o.BoxDist2(center) <= radius * radius;
+			if (o.circle) return BoxDist2(o.center) <= o.radius * o.radius;
+			return min.x <= o.max.x && max.x >= o.min.x && min.y <= o.max.y && max.y >= o.min.y;
+		}
+		public float BoxDist2(Vector2 p) {
+			float dx = Math.Max(Math.Max(min.x - p.x, 0), p.x - max.x), dy = Math.Max(Math.Max(min.y - p.y, 0), p.y - max.y);
+			return dx * dx + dy * dy;
+		}
+		public bool Contains(Vector2 p) => circle ? (p - center).sqrMagnitude <= radius * radius : BoxDist2(p) <= 0f;
+		// Fraction along a->b where the segment enters the shape, or -1.
+		public float SegmentEnter(Vector2 a, Vector2 b) {
+			if (Contains(a)) return 0f;
+			Vector2 d = b - a;
+			if (circle) {
+				Vector2 f = a - center;
+				float A = Vector2.Dot(d, d), B = 2 * Vector2.Dot(f, d), C = Vector2.Dot(f, f) - radius * radius;
+				float disc = B * B - 4 * A * C;
+				if (A < 1e-12f || disc < 0) return -1f;
+				float t = (-B - (float)Math.Sqrt(disc)) / (2 * A);
+				return t >= 0 && t <= 1 ? t : -1f;
+			}
+			float t0 = 0f, t1 = 1f;
+			for (int axis = 0; axis < 2; axis++) {
+				float o = axis == 0 ? a.x : a.y, dd = axis == 0 ? d.x : d.y, lo = axis == 0 ? min.x : min.y, hi = axis == 0 ? max.x : max.y;
+				if (Math.Abs(dd) < 1e-9f) { if (o < lo || o > hi) return -1f; continue; }
+				float ta = (lo - o) / dd, tb = (hi - o) / dd;
+				if (ta > tb) { float s = ta; ta = tb; tb = s; }
+				t0 = Math.Max(t0, ta); t1 = Math.Min(t1, tb);
+				if (t0 > t1) return -1f;
+			}
+			return t0;
+		}
+	}
+
+	public class Collider2D : Behaviour {
+		public bool isTrigger { get; set; }
+		public Vector2 offset { get; set; }
+		public bool usedByEffector { get; set; }
+		public float density { get; set; } = 1f;
+		public Rigidbody2D attachedRigidbody => m_gameObject?.GetComponentInParent<Rigidbody2D>();
+		internal virtual Shape2D WorldShape() => Shape2D.Box(transform.position, transform.position);
+		public Bounds bounds {
+			get {
+				Shape2D s = WorldShape();
+				Vector2 c = (s.min + s.max) * 0.5f, size = s.max - s.min;
+				return new Bounds(new Vector3(c.x, c.y, transform.position.z), new Vector3(size.x, size.y, 0f));
+			}
+		}
+		public bool OverlapPoint(Vector2 point) => WorldShape().Contains(point);
+		public bool IsTouching(Collider2D collider) => collider != null && WorldShape().Overlaps(collider.WorldShape());
+		internal Vector2 Point(Vector2 local) => transform.TransformPoint(local + offset);
+	}
+	public class BoxCollider2D : Collider2D {
+		public Vector2 size { get; set; } = Vector2.one;
+		public float edgeRadius { get; set; }
+		internal override Shape2D WorldShape() {
+			Vector2 h = size * 0.5f;
+			return Shape2D.Points(new[] { Point(new Vector2(-h.x, -h.y)), Point(new Vector2(h.x, -h.y)), Point(new Vector2(h.x, h.y)), Point(new Vector2(-h.x, h.y)) }, edgeRadius);
+		}
+	}
+	public class CircleCollider2D : Collider2D {
+		public float radius { get; set; } = 0.5f;
+		internal override Shape2D WorldShape() {
+			Vector3 s = transform.lossyScale;
+			return Shape2D.Circle(Point(Vector2.zero), radius * Math.Max(Math.Abs(s.x), Math.Abs(s.y)));
+		}
+	}
+	public class EdgeCollider2D : Collider2D {
+		public Vector2[] points { get; set; } = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
+		public float edgeRadius { get; set; }
+		public int pointCount => points.Length;
+		public int edgeCount => Math.Max(0, points.Length - 1);
+		internal override Shape2D WorldShape() => Shape2D.Points(Array.ConvertAll(points, p => Point(p)), edgeRadius);
+	}
+	public class PolygonCollider2D : Collider2D {
+		public Vector2[] points { get; set; } = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
+		public int pathCount => 1;
+		public Vector2[] GetPath(int index) => points;
+		public void SetPath(int index, Vector2[] path) => points = path;
+		internal override Shape2D WorldShape() => Shape2D.Points(Array.ConvertAll(points, p => Point(p)), 0f);
+	}
+
+	public static class Physics2D {
+		public const int IgnoreRaycastLayer = 4;
+		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
+		public const int AllLayers = -1;
+		public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+		public static bool queriesHitTriggers { get; set; } = true;
+		public static bool queriesStartInColliders { get; set; } = true;
+		static readonly HashSet<(int, int)> s_ignoredLayers = new HashSet<(int, int)>();
+		static Dictionary<(Collider2D, Collider2D), bool> s_contacts = new Dictionary<(Collider2D, Collider2D), bool>();
+
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) {
+			var k = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
+			if (ignore) s_ignoredLayers.Add(k); else s_ignoredLayers.Remove(k);
+		}
+		public static bool GetIgnoreLayerCollision(int layer1, int layer2) => s_ignoredLayers.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
+
+		static List<(Collider2D c, Shape2D s)> Colliders(int layerMask, bool forQuery) {
+			var l = new List<(Collider2D, Shape2D)>();
+			foreach (Collider2D c in Engine.Live<Collider2D>()) {
+				if (!c.m_enabledState) continue;
+				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				if (forQuery && c.isTrigger && !queriesHitTriggers) continue;
+				l.Add((c, c.WorldShape()));
+			}
+			return l;
+		}
+
+		public static RaycastHit2D Linecast(Vector2 start, Vector2 end) => Linecast(start, end, DefaultRaycastLayers);
+		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask) {
+			var hit = new RaycastHit2D();
+			float best = float.MaxValue;
+			foreach (var (c, s) in Colliders(layerMask, true)) {
+				if (!queriesStartInColliders && s.Contains(start)) continue;
+				float t = s.SegmentEnter(start, end);
+				if (t < 0 || t >= best) continue;
+				best = t;
+				Vector2 p = start + (end - start) * t;
+				hit = new RaycastHit2D { collider = c, point = p, fraction = t, distance = (end - start).magnitude * t, normal = -(end - start).normalized };
+			}
+			return hit;
+		}
+		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) => OverlapCircleAll(point, radius, AllLayers);
+		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) {
+			Shape2D q = Shape2D.Circle(point, radius);
+			var l = new List<Collider2D>();
+			foreach (var (c, s) in Colliders(layerMask, true)) if (s.Overlaps(q)) l.Add(c);
+			return l.ToArray();
+		}
+		public static Collider2D OverlapCircle(Vector2 point, float radius) => OverlapCircle(point, radius, AllLayers);
+		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) { Collider2D[] a = OverlapCircleAll(point, radius, layerMask); return a.Length > 0 ? a[0] : null; }
+		public static Collider2D OverlapPoint(Vector2 point) => OverlapPoint(point, AllLayers);
+		public static Collider2D OverlapPoint(Vector2 point, int layerMask) {
+			foreach (var (c, s) in Colliders(layerMask, true)) if (s.Contains(point)) return c;
+			return null;
+		}
+
+		// One physics step: integrate bodies, then find overlapping pairs and send their messages.
+		internal static void Step(float dt) {
+			foreach (Rigidbody2D rb in Engine.Live<Rigidbody2D>())
+				if (rb.simulated && rb.gameObject.activeInHierarchy) rb.Integrate(dt);
+
+			List<(Collider2D c, Shape2D s)> cols = Colliders(AllLayers, false);
+			var rbs = new Rigidbody2D[cols.Count];
+			for (int i = 0; i < cols.Count; i++) rbs[i] = cols[i].c.attachedRigidbody;
+			var now = new Dictionary<(Collider2D, Collider2D), bool>();
+			for (int i = 0; i < cols.Count; i++)
+				for (int j = i + 1; j < cols.Count; j++) {
+					Rigidbody2D ra = rbs[i], rb = rbs[j];
+					if (ra == null && rb == null) continue;
+					if (ra != null && ra == rb) continue;
+					Collider2D a = cols[i].c, b = cols[j].c;
+					bool trigger = a.isTrigger || b.isTrigger;
+					if (!trigger && !(ra != null && ra.bodyType == RigidbodyType2D.Dynamic) && !(rb != null && rb.bodyType == RigidbodyType2D.Dynamic)) continue;
+					if (s_ignoredLayers.Count > 0 && GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
+					if (!cols[i].s.Overlaps(cols[j].s)) continue;
+					var key = a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
+					now[key] = trigger;
+				}
+			Dictionary<(Collider2D, Collider2D), bool> before = s_contacts;
+			s_contacts = now;
+			foreach (var kv in now) {
+				bool was = before.ContainsKey(kv.Key);
+				Send(kv.Key.Item1, kv.Key.Item2, kv.Value, was ? "Stay2D" : "Enter2D");
+			}
+			foreach (var kv in before)
+				if (!now.ContainsKey(kv.Key) && kv.Key.Item1 != null && kv.Key.Item2 != null) Send(kv.Key.Item1, kv.Key.Item2, kv.Value, "Exit2D");
+		}
+		static void Send(Collider2D a, Collider2D b, bool trigger, string suffix) {
+			if (trigger) {
+				Deliver(a, "OnTrigger" + suffix, b);
+				if (a != null && b != null) Deliver(b, "OnTrigger" + suffix, a);
+			} else {
+				Deliver(a, "OnCollision" + suffix, MakeCollision(a, b));
+				if (a != null && b != null) Deliver(b, "OnCollision" + suffix, MakeCollision(b, a));
+			}
+		}
+		static void Deliver(Collider2D self, string message, object arg) {
+			if (self == null) return;
+			Engine.SendPhysics(self.gameObject, message, arg);
+			Rigidbody2D rb = self.attachedRigidbody;
+			if (rb != null && rb.gameObject != self.gameObject) Engine.SendPhysics(rb.gameObject, message, arg);
+		}
+		static Collision2D MakeCollision(Collider2D self, Collider2D other) {
+			Rigidbody2D rs = self.attachedRigidbody, ro = other.attachedRigidbody;
+			Vector2 vs = rs != null ? rs.velocity : Vector2.zero, vo = ro != null ? ro.velocity : Vector2.zero;
+			Shape2D a = self.WorldShape(), b = other.WorldShape();
+			Vector2 p = (a.center + b.center) * 0.5f;
+			return new Collision2D {
+				collider = other, otherCollider = self, relativeVelocity = vo - vs,
+				contacts = new[] { new ContactPoint2D { point = p, normal = (a.center - b.center).normalized, collider = other, otherCollider = self } }
+			};
+		}
+		internal static void Reset() { s_contacts.Clear(); s_ignoredLayers.Clear(); gravity = new Vector2(0f, -9.81f); }
+	}
+}
