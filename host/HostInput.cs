@@ -24,65 +24,78 @@ public static class HostInput {
 	/// Runs one command; false when the game should end.
 	/// </summary>
 	public static bool Execute(string aLine) {
-		string[] tArgs = aLine.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		if (tArgs.Length == 0 || tArgs[0].StartsWith("#")) {
+		string[] aArgs = aLine.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (aArgs.Length == 0 || aArgs[0].StartsWith("#")) {
 			return true;
 		}
-		string tPath = tArgs.Length > 1 ? tArgs[1] : "";
-		GameObject tObj = tArgs.Length > 1 ? EngineHost.Find(tPath) : null;
-		switch (tArgs[0]) {
-		case "quit":
+		if (aArgs[0] == "quit") {
 			return false;
-		case "wait":
-			EngineHost.Run(Float(tArgs[1]));
+		}
+		if (aArgs[0] == "wait") {
+			EngineHost.Run(Float(aArgs[1]));
 			return !EngineHost.QuitRequested;
-		case "look":
+		}
+		if (aArgs[0] == "look") {
 			Look();
 			return true;
+		}
+		// A path may hold spaces ("BayPanel/Shop Modal"): it runs to the end of the line, or to the
+		// last word for slider and toggle, whose value that is.
+		int tEnd = aArgs[0] == "slider" || aArgs[0] == "toggle" ? aArgs.Length - 1 : aArgs.Length;
+		string aPath = string.Join(" ", aArgs.Skip(1).Take(tEnd - 1));
+		try {
+			Run(aArgs, aPath, aPath.Length > 0 ? EngineHost.Find(aPath) : null);
+		} catch (Exception e) {
+			Console.WriteLine(e.GetType().Name + ": " + e.Message + " (" + aLine + ")");
+		}
+		EngineHost.Frame();
+		return !EngineHost.QuitRequested;
+	}
+
+	static void Run(string[] aArgs, string aPath, GameObject aObj) {
+		switch (aArgs[0]) {
 		case "click":
-			Button tButton = Get<Button>(tObj, tPath);
+			Button tButton = Get<Button>(aObj, aPath);
 			if (tButton != null) {
 				tButton.onClick.Invoke();
 			}
 			break;
 		case "slider":
-			Slider tSlider = Get<Slider>(tObj, tPath);
+			Slider tSlider = Get<Slider>(aObj, aPath);
 			if (tSlider != null) {
-				tSlider.value = Float(tArgs[2]);
+				tSlider.value = Float(aArgs[aArgs.Length - 1]);
 			}
 			break;
 		case "toggle":
-			Toggle tToggle = Get<Toggle>(tObj, tPath);
+			Toggle tToggle = Get<Toggle>(aObj, aPath);
 			if (tToggle != null) {
-				tToggle.isOn = tArgs[2] == "on";
+				tToggle.isOn = aArgs[aArgs.Length - 1] == "on";
 			}
 			break;
 		case "touch":
-			Input.SetTouch(Camera.main.WorldToScreenPoint(new Vector3(Float(tArgs[1]), Float(tArgs[2]), 0)));
+			Input.SetTouch(Camera.main.WorldToScreenPoint(new Vector3(Float(aArgs[1]), Float(aArgs[2]), 0)));
 			break;
 		case "lift":
 			Input.ClearAllTouches();
 			break;
 		case "key":
-			Input.SetKey(Key(tArgs[1]), true);
+			Input.SetKey(Key(aArgs[1]), true);
 			EngineHost.Frame();
-			Input.SetKey(Key(tArgs[1]), false);
+			Input.SetKey(Key(aArgs[1]), false);
 			break;
 		case "hold":
 		case "release":
-			Input.SetKey(Key(tArgs[1]), tArgs[0] == "hold");
+			Input.SetKey(Key(aArgs[1]), aArgs[0] == "hold");
 			break;
 		case "tapobj":
-			if (Get<Transform>(tObj, tPath) != null) {
-				EngineHost.SendMessage(tObj, "OnMouseDown");
+			if (Get<Transform>(aObj, aPath) != null) {
+				EngineHost.SendMessage(aObj, "OnMouseDown");
 			}
 			break;
 		default:
-			Console.WriteLine("Unknown command: " + aLine);
-			return true;
+			Console.WriteLine("Unknown command: " + string.Join(" ", aArgs));
+			break;
 		}
-		EngineHost.Frame();
-		return !EngineHost.QuitRequested;
 	}
 
 	/// <summary>
@@ -91,6 +104,9 @@ public static class HostInput {
 	public static void Look() {
 		foreach (GameObject tRoot in EngineHost.Roots()) {
 			foreach (Transform t in tRoot.GetComponentsInChildren<Transform>()) {
+				if (Hidden(t)) {
+					continue;
+				}
 				string tPath = PathOf(t);
 				Text tText = t.GetComponent<Text>();
 				if (tText != null && tText.enabled && !string.IsNullOrEmpty(tText.text)) {
@@ -106,6 +122,19 @@ public static class HostInput {
 				}
 			}
 		}
+	}
+
+	/// <summary>
+	/// True when a CanvasGroup on the object or above it is faded out.
+	/// </summary>
+	static bool Hidden(Transform aTransform) {
+		for (Transform t = aTransform; t != null; t = t.parent) {
+			CanvasGroup tGroup = t.GetComponent<CanvasGroup>();
+			if (tGroup != null && tGroup.alpha <= 0f) {
+				return true;
+			}
+		}
+		return false;
 	}
 
 	static string PathOf(Transform aTransform) {

@@ -1004,7 +1004,7 @@ public class HUD : MonoBehaviour {
         Transform congratsMsg = mStatsModal.transform.Find("MessageBGShadow");
         // More than one bonus shows "Awesome!", exactly one shows "Great!", and none hides the
         // message.
-        congratsMsg.GetComponentInChildren<Text>().text = ((currentLevel.Bonuses.Count > 1) ? "Awesome!" : "Great!");
+        congratsMsg.GetComponentInChildren<Text>(true).text = ((currentLevel.Bonuses.Count > 1) ? "Awesome!" : "Great!");
         congratsMsg.gameObject.SetActive(currentLevel.Bonuses.Count > 0);
 
         // Cycle through bonuses for level
@@ -1775,7 +1775,7 @@ public class HUD : MonoBehaviour {
             return;
 
         Transform mapParts = mMapModal.transform.Find("Map");
-        Animator anim = mMapModal.transform.FindChild("Map/YouAreHereArrow").GetComponentInChildren<Animator>();
+        Animator anim = mMapModal.transform.FindChild("Map/YouAreHereArrow").GetComponentInChildren<Animator>(true);
         string moveString = "Move" + LevelManager.Instance.CurrentEnvironment.Data.name;
 
         // The trigger is set after a short delay, not in the same call.
