@@ -125,9 +125,12 @@ public static class HostInput {
 	}
 
 	/// <summary>
-	/// True when a CanvasGroup on the object or above it is faded out.
+	/// True when the object is inactive or a CanvasGroup on it or above it is faded out.
 	/// </summary>
 	static bool Hidden(Transform aTransform) {
+		if (!aTransform.gameObject.activeInHierarchy) {
+			return true;
+		}
 		for (Transform t = aTransform; t != null; t = t.parent) {
 			CanvasGroup tGroup = t.GetComponent<CanvasGroup>();
 			if (tGroup != null && tGroup.alpha <= 0f) {

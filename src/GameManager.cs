@@ -252,6 +252,7 @@ public class GameManager : MonoBehaviour {
 				}, 0, Nate.Instance.CurrentNate.Icon);
 			}, 0, Nate.Instance.CurrentNate.Icon);
 		} else if (PlayerPrefs.GetInt("tutorial_completed") == 75) {
+			Nate.Instance.DefaultNate();
 			HUD.Instance.RunItemTutorial();
 		}
 		{

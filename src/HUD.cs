@@ -761,15 +761,19 @@ public class HUD : MonoBehaviour {
             avatar.overrideSprite = aAvatar;
 
         Juice.Instance.FadeGroup(mDialogContainer, 0.2f, 1f, true, delegate {
-            // The first listener lets a tap finish the typing at once. With aWaitTime 0, a second
-            // listener added after typing closes the dialog, and both run on later taps.
+            Action typed = null;
+            // The first listener lets a tap finish the typing at once, and then goes on as the end
+            // of typing does. With aWaitTime 0, a second listener added after typing closes the
+            // dialog, and both run on later taps.
             mDialogContainer.GetComponent<Button>().onClick.AddListener(delegate { 
+                bool typing = Juice.Instance.ObjectRegistered(mDialogText);
                 Juice.Instance.DeregisterObject(mDialogText);
                 mDialogText.text = aText;
+                if (typing) typed();
             });
             // Typing takes 0.02 seconds per character, so a 100-character line types out in 2
             // seconds.
-            Juice.Instance.Typewriter(mDialogText, aText, aText.Length * 0.02f, false, null, delegate {
+            typed = delegate {
                 if (aWaitTime == 0f) {
                     mDialogContainer.GetComponent<Button>().onClick.AddListener(delegate {
                         CloseInGameDialog(aCallback);
@@ -783,7 +787,8 @@ public class HUD : MonoBehaviour {
                         CloseInGameDialog(aCallback);    
                     });
                 }
-            });
+            };
+            Juice.Instance.Typewriter(mDialogText, aText, aText.Length * 0.02f, false, null, typed);
         });
     }
 
@@ -1004,7 +1009,7 @@ public class HUD : MonoBehaviour {
         Transform congratsMsg = mStatsModal.transform.Find("MessageBGShadow");
         // More than one bonus shows "Awesome!", exactly one shows "Great!", and none hides the
         // message.
-        congratsMsg.GetComponentInChildren<Text>(true).text = ((currentLevel.Bonuses.Count > 1) ? "Awesome!" : "Great!");
+        congratsMsg.GetComponentInChildren<Text>().text = ((currentLevel.Bonuses.Count > 1) ? "Awesome!" : "Great!");
         congratsMsg.gameObject.SetActive(currentLevel.Bonuses.Count > 0);
 
         // Cycle through bonuses for level
@@ -1775,7 +1780,7 @@ public class HUD : MonoBehaviour {
             return;
 
         Transform mapParts = mMapModal.transform.Find("Map");
-        Animator anim = mMapModal.transform.FindChild("Map/YouAreHereArrow").GetComponentInChildren<Animator>(true);
+        Animator anim = mMapModal.transform.FindChild("Map/YouAreHereArrow").GetComponentInChildren<Animator>();
         string moveString = "Move" + LevelManager.Instance.CurrentEnvironment.Data.name;
 
         // The trigger is set after a short delay, not in the same call.

@@ -165,8 +165,7 @@ public class PlayerData : Player
     {
         get
         {
-            // Always returns this fixed figure, so saves and HUD readers never see mSpaceBitCoins.
-            return 999999888; // not return actual amount for budgeting issues
+            return mSpaceBitCoins;
         }
         set
         {
@@ -182,7 +181,7 @@ public class PlayerData : Player
     {
         get
         {
-            return 999999888; // not return actual amount for budgeting issues
+            return mCurrentSBC;
         }
         set
         {
@@ -488,14 +487,15 @@ public class PlayerData : Player
         }
         else // Instantiate
         {
-            // With no save yet, the player gets the starting items and 500 money, and the first
-            // save is attempted straight away.
+            // With no save yet, the player gets the starting items and 500 money, and the new
+            // game is saved straight away.
             Shop.Instance.GiveStartingItems();
 
             Money = 500;
 
             LevelManager.Instance.ChangeEnvironment(LevelManager.Instance.Environments[0]);
 
+            mLoaded = true;
             SaveGame();
         }
 
@@ -515,7 +515,7 @@ public class PlayerData : Player
 
         HUD.Instance.SetSliders();
 
-        // Saving is allowed only after this point.
+        // Saving a loaded game is allowed only after this point.
         mLoaded = true;
 
         return true;

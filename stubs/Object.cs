@@ -210,9 +210,10 @@ namespace UnityEngine {
 			for (Transform t = m_transform; t != null; t = t.m_parent) { T c = t.m_gameObject.GetComponent<T>(); if (c != null) return c; }
 			return default;
 		}
-		// Depth-first, self first. Inactive objects (and their children) are skipped unless includeInactive.
+		// Depth-first, self first. The object searched from counts even when inactive (the game finds
+		// its parts under switched-off objects this way); inactive children and theirs are skipped
+		// unless includeInactive.
 		internal IEnumerable<GameObject> Walk(bool includeInactive) {
-			if (!includeInactive && !activeInHierarchy) yield break;
 			var stack = new Stack<Transform>();
 			stack.Push(m_transform);
 			while (stack.Count > 0) {
