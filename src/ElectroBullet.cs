@@ -17,7 +17,7 @@ public class ElectroBullet : DirectionalBullet
 			{
 				// Jetpackers are handled separately here: damage is doubled and the base hit
 				// handling is skipped.
-				float finalDamage = Mathf.Clamp(Random.Range((mDamage - mDamageVariance), (mDamageVariance + mDamageVariance + 1)), 1, 5000);
+				float finalDamage = Mathf.Clamp(Random.Range((mDamage - mDamageVariance), (mDamage + mDamageVariance + 1)), 1, 5000);
 				if(enemyJet.TakeDamage(finalDamage * 2, faction))
 				{
 					// A delay of 2s lets the BulletHit animation play before the bullet is

@@ -296,9 +296,7 @@ public class LevelManager : MonoBehaviour
     {
         get
         {
-            // Reads the boss list directly, not mCanProgress. The field throws if BossEnemies was
-            // never accessed or set.
-            return mBossEnemies.Count == 0;
+            return mCanProgress;
         }
 
         set

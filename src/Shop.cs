@@ -152,9 +152,9 @@ public class Shop : MonoBehaviour
         
         
         // 'Equip' the items that the players getting
-        Player.Instance.PlayerData.EquipItem(Player.Instance.PlayerData.Inventory[ItemType.Truck][mTrucks[0].Data.Level]);
-        Player.Instance.PlayerData.EquipItem(Player.Instance.PlayerData.Inventory[ItemType.Shotgun][mShotguns[0].Data.Level]);
-        Player.Instance.PlayerData.EquipItem(Player.Instance.PlayerData.Inventory[ItemType.Attachment][mAttachments[0].Data.Level]);
+        Player.Instance.PlayerData.EquipItem(mTrucks[0]);
+        Player.Instance.PlayerData.EquipItem(mShotguns[0]);
+        Player.Instance.PlayerData.EquipItem(mAttachments[0]);
     }
 
     // Get all items that we're selling of a certain type
