@@ -49,7 +49,7 @@ namespace UnityEngine {
 			var l = new List<FieldInfo>();
 			for (Type t = type; t != null && t != typeof(object) && t != typeof(Object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(Declared))
-					if (!f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
+					if (!f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))
 						&& IsSerializable(f.FieldType, 0) && !l.Exists(x => x.Name == f.Name))
 						l.Add(f);
 			return s_serialized[type] = l.ToArray();
