@@ -56,8 +56,11 @@ public static class HostInput {
 		switch (aArgs[0]) {
 		case "click":
 			Button tButton = Get<Button>(aObj, aPath);
-			if (tButton != null) {
+			// A tap reaches a button only while it is enabled and interactable, as in Unity.
+			if (tButton != null && tButton.IsActive() && tButton.IsInteractable()) {
 				tButton.onClick.Invoke();
+			} else if (tButton != null) {
+				Console.WriteLine("Button at " + aPath + " does not respond (disabled)");
 			}
 			break;
 		case "slider":
@@ -140,8 +143,24 @@ public static class HostInput {
 		return false;
 	}
 
+	/// <summary>
+	/// Among same-named siblings (clones) the name gets "#N", the form `click` finds.
+	/// </summary>
 	static string PathOf(Transform aTransform) {
-		return aTransform.parent == null ? aTransform.name : PathOf(aTransform.parent) + "/" + aTransform.name;
+		if (aTransform.parent == null) {
+			return aTransform.name;
+		}
+		int tSame = 0, tIndex = 0;
+		for (int i = 0; i < aTransform.parent.childCount; i++) {
+			Transform tSibling = aTransform.parent.GetChild(i);
+			if (tSibling.name == aTransform.name) {
+				tSame++;
+				if (tSibling == aTransform) {
+					tIndex = tSame;
+				}
+			}
+		}
+		return PathOf(aTransform.parent) + "/" + aTransform.name + (tSame > 1 ? "#" + tIndex : "");
 	}
 
 	static T Get<T>(GameObject aObj, string aPath) where T : Component {

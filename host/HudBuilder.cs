@@ -64,10 +64,11 @@ public static class HudBuilder {
 		Builder.Text(Path(tWarning.transform, "BottomMask"), "Info", "");
 		tWarning.SetActive(false);
 
+		// The tutorial's hint pictures (thumb, asteroid, item button) stand as labels, so `look` shows them.
 		Transform tTutorial = Path(t, "Tutorial");
-		Hidden(tTutorial, "TutorialTap");
-		Hidden(tTutorial, "TutorialShoot");
-		Hidden(tTutorial, "TutorialPress");
+		Builder.Text(Hidden(tTutorial, "TutorialTap").transform, "Label", "TOUCH TO MOVE");
+		Builder.Text(Hidden(tTutorial, "TutorialShoot").transform, "Label", "SHOOT THE ASTEROID");
+		Builder.Text(Hidden(tTutorial, "TutorialPress").transform, "Label", "PRESS THE ITEM BUTTON (Button 1)");
 
 		CanvasGroup tLowHealth = Builder.Panel(t, "LowHealth");
 		tLowHealth.alpha = 0f;
@@ -161,7 +162,12 @@ public static class HudBuilder {
 
 		Builder.Button(t, "Nate", aHud.NateSpeak);
 		GameObject tQuote = Builder.Button(t, "NateQuote", aHud.CloseNateQuote).gameObject;
-		tQuote.AddComponent<Animator>();
+		// The bubble's Open and Close clips fade it in and out.
+		CanvasGroup tQuoteGroup = tQuote.AddComponent<CanvasGroup>();
+		tQuoteGroup.alpha = 0f;
+		Animator tQuoteAnim = tQuote.AddComponent<Animator>();
+		tQuoteAnim.AddClipEvent("Open", 0f, () => tQuoteGroup.alpha = 1f);
+		tQuoteAnim.AddClipEvent("Close", 0f, () => tQuoteGroup.alpha = 0f);
 		Builder.Text(tQuote.transform, "Text", "");
 
 		GameObject tCrippling = Builder.UI("CripplingOverlay", t);
@@ -248,7 +254,8 @@ public static class HudBuilder {
 		Button tItem = Builder.Button(aItems, "Item", null);
 		tItem.gameObject.AddComponent<Image>();
 		Img(tItem.transform, "Icon").gameObject.AddComponent<CanvasGroup>();
-		Builder.UI("Equiped", tItem.transform);
+		// The equipped mark stands as a label, so `look` shows which tile is equipped.
+		Builder.Text(Builder.UI("Equiped", tItem.transform).transform, "Label", "EQUIPPED");
 		Builder.UI("Locked", tItem.transform);
 		tItem.gameObject.SetActive(false);
 	}
@@ -302,8 +309,11 @@ public static class HudBuilder {
 	static void MapModal(Transform aBay, HUD aHud) {
 		Transform t = Hidden(aBay, "Map Modal").transform;
 		Transform tMap = Path(t, "Map");
+		// Each environment's art stands as a label with its name, so `look` shows the map.
+		EnvironmentData[] tEnvironments = Resources.LoadAll<EnvironmentData>("Data/Environments");
 		for (int i = 1; i <= 3; i++) {
-			Builder.Button(tMap, "Environment " + i, null).gameObject.AddComponent<Image>();
+			string tName = i <= tEnvironments.Length ? tEnvironments[i - 1].EnvironmentName : null;
+			Builder.Button(tMap, "Environment " + i, null, tName).gameObject.AddComponent<Image>();
 		}
 		Builder.UI("YouAreHereArrow", tMap).AddComponent<Animator>();
 		Img(t, "Dots_Left").color = Color.grey;

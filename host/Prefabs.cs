@@ -403,12 +403,13 @@ public static class Prefabs {
 			o.GetComponent<LineRenderer>().SetVertexCount(2);
 			return o;
 		});
-		// The beam grows right while fired and hits the enemies' Elevated hitboxes.
+		// The beam grows right while fired and hits the enemies' Elevated hitboxes. A frame's growth
+		// (speed / 30) stays under the vertex distance, or each new vertex adds the next forever.
 		R("Prefabs/Shotguns/LaserBeam", () => {
 			GameObject o = Build.Obj("LaserBeam");
 			Build.Add<LaserBeamObject>(o,
 				"mLaserParticles", P("Prefabs/Effects/LaserParticle"), "dustPrefab", P(BulletHit),
-				"mLaserSpeed", 30f, "mMaxVertexDistance", 1f, "mCurveSmoothness", 2f,
+				"mLaserSpeed", 30f, "mMaxVertexDistance", 2f, "mCurveSmoothness", 2f,
 				"mLaserFadeUp", Ease(0, 1), "mLaserFadeOut", Ease(1, 0));
 			o.GetComponent<LineRenderer>().material = new Material();
 			return o;

@@ -2074,6 +2074,7 @@ public class HUD : MonoBehaviour {
     }
 
     public void MainMenu() {
+        Time.timeScale = 1;
         SceneManager.LoadScene(1);
     }
     #endregion

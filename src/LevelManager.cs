@@ -296,7 +296,8 @@ public class LevelManager : MonoBehaviour
     {
         get
         {
-            return mCanProgress;
+            // A living boss holds progress as well (bosses add themselves to BossEnemies).
+            return mCanProgress && BossEnemies.Count == 0;
         }
 
         set

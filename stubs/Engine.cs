@@ -39,15 +39,23 @@ namespace UnityEngine {
 		public static GameObject GetPrefab(string resourcePath) => Engine.GetPrefab(Resources.Normalize(resourcePath));
 		public static bool IsPrefab(GameObject go) => go != null && go.m_isPrefab;
 
-		// Scene objects by path from a root ("HUD/BayPanel/Launch"), inactive ones included.
+		// Scene objects by path from a root ("HUD/BayPanel/Launch"), inactive ones included. A part
+		// "Name#N" is the Nth child of that name (from 1), as clones share one ("Item(Clone)#2").
 		public static GameObject Find(string path) {
 			string[] parts = path.Trim('/').Split('/');
 			foreach (GameObject g in Engine.SceneObjectsSnapshot()) {
 				if (g.m_destroyed || g.m_transform.m_parent != null || g.m_name != parts[0]) continue;
-				if (parts.Length == 1) return g;
-				Transform t = g.m_transform.Find(string.Join("/", parts, 1, parts.Length - 1));
+				Transform t = g.m_transform;
+				for (int i = 1; i < parts.Length && t != null; i++) t = Child(t, parts[i]);
 				if (t != null) return t.gameObject;
 			}
+			return null;
+		}
+		static Transform Child(Transform t, string part) {
+			int hash = part.LastIndexOf('#');
+			if (hash <= 0 || !int.TryParse(part.Substring(hash + 1), out int n)) n = 1;
+			else part = part.Substring(0, hash);
+			foreach (Transform ch in t.m_children) if (!ch.m_destroyed && ch.m_gameObject.m_name == part && --n == 0) return ch;
 			return null;
 		}
 		public static GameObject[] Roots() {

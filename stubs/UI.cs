@@ -70,6 +70,16 @@ namespace UnityEngine.UI {
 		[SerializeField] ColorBlock m_Colors = ColorBlock.defaultColorBlock;
 		public bool interactable { get => m_Interactable; set => m_Interactable = value; }
 		public ColorBlock colors { get => m_Colors; set => m_Colors = value; }
+		public bool IsActive() => isActiveAndEnabled;
+		// As Unity: its own flag and every CanvasGroup above that allows interaction.
+		public virtual bool IsInteractable() {
+			if (!m_Interactable) return false;
+			for (Transform t = transform; t != null; t = t.parent) {
+				CanvasGroup g = t.GetComponent<CanvasGroup>();
+				if (g != null && g.enabled && !g.interactable) return false;
+			}
+			return true;
+		}
 	}
 
 	public class Button : Selectable {
