@@ -22,6 +22,7 @@ public static class TestGame {
 	/// </summary>
 	public static void Start() {
 		EngineHost.Reset();
+		UnityEngine.Random.InitState(1);
 		Program.Start();
 	}
 
