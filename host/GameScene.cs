@@ -190,6 +190,11 @@ public static class GameScene {
 		GameObject tTriforce = Builder.Obj("Triforce", tEffects);
 		tTriforce.AddComponent<AudioSource>();
 		tTriforce.AddComponent<PVAudioSource>();
+		// The crash has its own camera while GameManager switches the main one off.
+		GameObject tCrashCamera = Builder.Obj("Camera", tCrash.transform);
+		tCrashCamera.tag = "MainCamera";
+		tCrashCamera.transform.position = new Vector3(0, 0, -10);
+		tCrashCamera.AddComponent<Camera>().orthographic = true;
 		tCrash.AddComponent<EndingCrash>();
 		Animator tCrashAnim = tCrash.AddComponent<Animator>();
 		tCrashAnim.AddClipEvent("", 2f, "TriggerCrash");

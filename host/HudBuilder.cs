@@ -25,7 +25,9 @@ public static class HudBuilder {
 		MessageBox(t, tHud);
 		Hidden(t, "BlackOverlay");
 
+		// The rolling credits stand as a label, so `look` shows them.
 		GameObject tCredits = Builder.UI("CreditsUI");
+		Builder.Text(tCredits.transform, "Label", "CREDITS");
 		tCredits.SetActive(false);
 		Builder.Set(tHud, "CreditsUI", tCredits.AddComponent<Canvas>());
 		Builder.Set(tHud, "mCoin", CoinPrefab());

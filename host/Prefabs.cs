@@ -255,8 +255,9 @@ public static class Prefabs {
 		GameObject o = Boss<RustyHubble>("RustyHubble", "Turret");
 		RustyHubble tRusty = o.GetComponent<RustyHubble>();
 		Size(o, 4f);
-		// Holds still until its opening dialogue ends and sets it wandering.
-		Build.Set(tRusty, "mMovementType", MovementType.AI);
+		// Drives in to its mount point (the override Start sets) while its opening dialogue runs;
+		// the dialogue's end sets it wandering. Left off screen, Enemy removes it after 7 s.
+		Build.Set(tRusty, "mMovementType", MovementType.Scrollbar);
 		Transform tBody = o.transform.GetChild(0);
 		tBody.gameObject.AddComponent<Animator>();
 		o.AddComponent<ColorPaletteSprite>();

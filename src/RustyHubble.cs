@@ -331,9 +331,14 @@ public class RustyHubble : BossEnemy {
 
     public override void Die(bool aBoss = false)
     {
-		// Guards against running the defeat sequence twice.
+		// Guards against running the defeat sequence twice. The ending's call (GameManager, with
+		// Rusty under the crash parent it has just hidden) finishes the boss instead.
 		if (!mActive)
 		{
+			if (mIsRustyDead && !gameObject.activeInHierarchy)
+			{
+				base.Die(true);
+			}
 			return;
 		}
 
