@@ -102,7 +102,7 @@ public static class HostInput {
 	}
 
 	/// <summary>
-	/// Prints the scene's active texts, sliders and toggles by path.
+	/// Prints the scene's visible texts, sliders, filled bars and toggles by path.
 	/// </summary>
 	public static void Look() {
 		foreach (GameObject tRoot in EngineHost.Roots()) {
@@ -118,6 +118,10 @@ public static class HostInput {
 				Slider tSlider = t.GetComponent<Slider>();
 				if (tSlider != null) {
 					Console.WriteLine(tPath + " = " + tSlider.value.ToString(CultureInfo.InvariantCulture));
+				}
+				Image tBar = t.GetComponent<Image>();
+				if (tBar != null && tBar.type == Image.Type.Filled) {
+					Console.WriteLine(tPath + " = " + tBar.fillAmount.ToString(CultureInfo.InvariantCulture));
 				}
 				Toggle tToggle = t.GetComponent<Toggle>();
 				if (tToggle != null) {

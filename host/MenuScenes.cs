@@ -72,6 +72,8 @@ public static class MenuScenes {
 		Transform tCanvas = Build.UI("Canvas").transform;
 		tCanvas.gameObject.AddComponent<Canvas>();
 		Image tFill = Build.UI("Fill", tCanvas).AddComponent<Image>();
+		tFill.type = Image.Type.Filled;
+		tFill.fillAmount = 0;
 		Build.Add<Load>(tCanvas.gameObject, "fill", tFill);
 	}
 }
