@@ -19,8 +19,7 @@ namespace UnityEngine {
 	public static class EngineHost {
 		public const float FrameSeconds = 1f / 30f;
 		public static bool QuitRequested { get; internal set; }
-		public static event Action QuitCalled;
-		internal static void RaiseQuit() { QuitRequested = true; QuitCalled?.Invoke(); }
+		internal static void RaiseQuit() { QuitRequested = true; }
 
 		public static void Frame() => Engine.Frame();
 		public static void Run(float seconds) {
@@ -37,7 +36,6 @@ namespace UnityEngine {
 		// (no messages, not found by Find*, not destroyed by scene loads).
 		public static void RegisterPrefab(string resourcePath, Func<GameObject> build) => Engine.s_prefabBuilders[Resources.Normalize(resourcePath)] = build;
 		public static GameObject GetPrefab(string resourcePath) => Engine.GetPrefab(Resources.Normalize(resourcePath));
-		public static bool IsPrefab(GameObject go) => go != null && go.m_isPrefab;
 
 		// Scene objects by path from a root ("HUD/BayPanel/Launch"), inactive ones included. A part
 		// "Name#N" is the Nth child of that name (from 1), as clones share one ("Item(Clone)#2").
@@ -357,7 +355,6 @@ namespace UnityEngine {
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction {
 		internal MonoBehaviour m_owner;
-		internal IEnumerator m_root;
 		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		internal bool m_done;
 		internal Coroutines.Wait m_wait;
@@ -379,7 +376,7 @@ namespace UnityEngine {
 				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { m_owner = owner, m_root = routine };
+			var c = new Coroutine { m_owner = owner };
 			c.m_stack.Push(routine);
 			s_all.Add(c);
 			Step(c);
@@ -431,26 +428,19 @@ namespace UnityEngine {
 			(c.m_wait == Wait.Async && c.m_waitOp.isDone));
 		internal static void ResumeEndOfFrame() => Resume(c => c.m_wait == Wait.EndOfFrame);
 
-		internal static void Stop(MonoBehaviour owner, Coroutine c) { if (c != null && c.m_owner == owner) c.m_done = true; }
-		internal static void Stop(MonoBehaviour owner, IEnumerator e) { foreach (Coroutine c in s_all) if (c.m_owner == owner && c.m_root == e) c.m_done = true; }
 		internal static void StopAll(MonoBehaviour owner) { foreach (Coroutine c in s_all) if (c.m_owner == owner) c.m_done = true; }
 		internal static void StopAllOn(GameObject go) { foreach (Coroutine c in s_all) if (c.m_owner.m_gameObject == go) c.m_done = true; }
 		internal static void Reset() { s_all.Clear(); s_fixedSteps = 0; }
 	}
 
 	public static class Time {
-		internal static float s_time, s_unscaledTime, s_delta, s_unscaledDelta, s_fixedTime, s_levelLoadTime, s_timeScale = 1f;
+		internal static float s_time, s_delta, s_unscaledDelta, s_fixedTime, s_timeScale = 1f;
 		internal static int s_frameCount;
 		internal static bool s_inFixed;
 		public static float time => s_inFixed ? s_fixedTime : s_time;
 		public static float deltaTime => s_inFixed ? fixedDeltaTime : s_delta;
-		public static float unscaledTime => s_unscaledTime;
 		public static float unscaledDeltaTime => s_unscaledDelta;
 		public static float fixedDeltaTime { get; set; } = EngineHost.FrameSeconds;
-		public static float fixedTime => s_fixedTime;
-		public static float smoothDeltaTime => s_delta;
-		public static float realtimeSinceStartup => s_unscaledTime;
-		public static float timeSinceLevelLoad => s_time - s_levelLoadTime;
 		public static int frameCount => s_frameCount;
 		public static float timeScale { get => s_timeScale; set => s_timeScale = Math.Max(0f, value); }
 		internal static void BeginFrame() {
@@ -458,27 +448,18 @@ namespace UnityEngine {
 			s_unscaledDelta = EngineHost.FrameSeconds;
 			s_delta = EngineHost.FrameSeconds * s_timeScale;
 			s_time += s_delta;
-			s_unscaledTime += s_unscaledDelta;
 		}
 		internal static void Reset() {
-			s_time = s_unscaledTime = s_delta = s_unscaledDelta = s_fixedTime = s_levelLoadTime = 0f;
+			s_time = s_delta = s_unscaledDelta = s_fixedTime = 0f;
 			s_timeScale = 1f; s_frameCount = 0; s_inFixed = false; fixedDeltaTime = EngineHost.FrameSeconds;
 		}
 	}
 
 	public static class Debug {
 		public static void Log(object message) => Console.WriteLine(Str(message));
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => Console.WriteLine("Warning: " + Str(message));
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Console.WriteLine("Error: " + Str(message));
-		public static void LogError(object message, Object context) => LogError(message);
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 		static string Str(object m) => (m is null ? "Null" : m.ToString()).Replace("\r", "").Replace('\n', ' ');
 	}
 
@@ -493,7 +474,6 @@ namespace UnityEngine {
 		}
 		public static int targetFrameRate { get; set; } = -1;
 		public static string version => "1.0";
-		public static bool isEditor => false;
 		public static void Quit() => EngineHost.RaiseQuit();
 	}
 

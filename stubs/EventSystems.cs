@@ -4,29 +4,19 @@ using System.Collections.Generic;
 namespace UnityEngine.EventSystems {
 	public class EventSystem : MonoBehaviour {
 		static readonly List<EventSystem> enabledSystems = new List<EventSystem>();
-		static EventSystem forced;
-		public static EventSystem current {
-			get => forced ?? (enabledSystems.Count > 0 ? enabledSystems[enabledSystems.Count - 1] : null);
-			set => forced = value;
-		}
+		public static EventSystem current => enabledSystems.Count > 0 ? enabledSystems[enabledSystems.Count - 1] : null;
 		// Set by the host or tests: whether the pointer is over a UI element.
 		public bool pointerOverGameObject;
 		internal override void EngineOnEnable() { enabledSystems.Remove(this); enabledSystems.Add(this); }
-		internal override void EngineOnDisable() { enabledSystems.Remove(this); if (ReferenceEquals(forced, this)) forced = null; }
-		public bool IsPointerOverGameObject() => pointerOverGameObject;
+		internal override void EngineOnDisable() { enabledSystems.Remove(this); }
 		public bool IsPointerOverGameObject(int pointerId) => pointerOverGameObject;
 		public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
 	}
 
-	public class BaseEventData {
-		public BaseEventData(EventSystem eventSystem) { }
-	}
-	public class PointerEventData : BaseEventData {
+	public class PointerEventData {
 		public Vector2 position;
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+		public PointerEventData(EventSystem eventSystem) { }
 	}
 
-	public struct RaycastResult {
-		public GameObject gameObject;
-	}
+	public struct RaycastResult { }
 }

@@ -15,18 +15,13 @@ namespace UnityEngine.Events {
 		readonly List<UnityAction> calls = new List<UnityAction>();
 		public void AddPersistentListener(UnityAction call) { if (call != null) persistent.Add(call); }
 		public void AddListener(UnityAction call) { if (call != null) calls.Add(call); }
-		public void RemoveListener(UnityAction call) { calls.Remove(call); }
 		public void RemoveAllListeners() { calls.Clear(); }
 		public void Invoke() { foreach (var c in persistent.ToArray()) c(); foreach (var c in calls.ToArray()) c(); }
 	}
 
 	public class UnityEvent<T0> : UnityEventBase {
 		List<UnityAction<T0>> persistent = new List<UnityAction<T0>>();
-		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
 		public void AddPersistentListener(UnityAction<T0> call) { if (call != null) persistent.Add(call); }
-		public void AddListener(UnityAction<T0> call) { if (call != null) calls.Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-		public void RemoveAllListeners() { calls.Clear(); }
-		public void Invoke(T0 arg0) { foreach (var c in persistent.ToArray()) c(arg0); foreach (var c in calls.ToArray()) c(arg0); }
+		public void Invoke(T0 arg0) { foreach (var c in persistent.ToArray()) c(arg0); }
 	}
 }

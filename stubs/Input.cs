@@ -1,11 +1,11 @@
-// Stand-in for part of the Unity engine: Input (keys, mouse, touches, all set by the host between frames),
+// Stand-in for part of the Unity engine: Input (keys and touches, set by the host between frames; the mouse follows touch),
 // KeyCode, Touch, and Camera (orthographic maths only; nothing is drawn).
 //
-// Host setters: Input.SetKey(key, down), Input.SetMouseButton(button, down), Input.SetMousePosition(screenPos),
-// Input.SetTouch(screenPos[, fingerId]) / Input.ClearTouch([fingerId]). A key or button pressed between frames
-// reads GetKeyDown on the next frame only, GetKeyUp on the frame after its release. A touch reads Began on the
-// first frame, then Moved or Stationary, and Ended on the frame after ClearTouch (then it is gone). As in Unity
-// (Input.simulateMouseWithTouches, on by default), the first touch also acts as mouse button 0.
+// Host setters: Input.SetKey(key, down), Input.SetTouch(screenPos[, fingerId]) / Input.ClearAllTouches(). A key
+// pressed between frames reads GetKeyDown on the next frame only. A touch reads Began on the first frame, then
+// Moved or Stationary, and Ended on the frame after ClearAllTouches (then it is gone). As in Unity
+// (Input.simulateMouseWithTouches, on by default), the first touch also acts as mouse button 0 and sets
+// mousePosition (zero while there is no touch).
 using System;
 using System.Collections.Generic;
 
@@ -27,29 +27,23 @@ namespace UnityEngine {
 	public struct Touch {
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
 	public static class Input {
-		static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_pendDown = new HashSet<KeyCode>(), s_pendUp = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>(), s_up = new HashSet<KeyCode>();
-		class Finger { public int id; public Vector2 pos, lastPos; public bool begun, ending, began; public Touch touch; }
+		static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_pendDown = new HashSet<KeyCode>();
+		static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
+		class Finger { public int id; public Vector2 pos, lastPos; public bool ending, began; public Touch touch; }
 		static readonly List<Finger> s_fingers = new List<Finger>();
 		static readonly List<Touch> s_touches = new List<Touch>();
-		static Vector3 s_mouse;
 
 		public static bool simulateMouseWithTouches { get; set; } = true;
 
 		// ---- host setters ----
 		public static void SetKey(KeyCode key, bool down) {
 			if (down) { if (s_held.Add(key)) s_pendDown.Add(key); }
-			else if (s_held.Remove(key)) s_pendUp.Add(key);
+			else s_held.Remove(key);
 		}
-		public static void SetMouseButton(int button, bool down) => SetKey(KeyCode.Mouse0 + button, down);
-		public static void SetMousePosition(Vector3 screenPosition) => s_mouse = screenPosition;
 		public static void SetTouch(Vector2 screenPosition, int fingerId = 0) {
 			Finger f = s_fingers.Find(x => x.id == fingerId);
 			if (f == null || f.ending) {
@@ -57,33 +51,27 @@ namespace UnityEngine {
 				s_fingers.Add(new Finger { id = fingerId, pos = screenPosition, lastPos = screenPosition });
 			} else f.pos = screenPosition;
 		}
-		public static void ClearTouch(int fingerId = 0) { Finger f = s_fingers.Find(x => x.id == fingerId); if (f != null) f.ending = true; }
 		public static void ClearAllTouches() { foreach (Finger f in s_fingers) f.ending = true; }
 
 		// ---- reads ----
 		public static bool GetKey(KeyCode key) => s_held.Contains(key) || s_down.Contains(key) || (key == KeyCode.Mouse0 && MouseFromTouch(TouchPhase.Moved));
 		public static bool GetKeyDown(KeyCode key) => s_down.Contains(key) || (key == KeyCode.Mouse0 && MouseFromTouch(TouchPhase.Began));
-		public static bool GetKeyUp(KeyCode key) => s_up.Contains(key) || (key == KeyCode.Mouse0 && MouseFromTouch(TouchPhase.Ended));
 		public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-		public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-		public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-		public static Vector3 mousePosition => simulateMouseWithTouches && s_touches.Count > 0 ? (Vector3)s_touches[0].position : s_mouse;
+		public static Vector3 mousePosition => simulateMouseWithTouches && s_touches.Count > 0 ? (Vector3)s_touches[0].position : Vector3.zero;
 		public static int touchCount => s_touches.Count;
 		public static Touch GetTouch(int index) => s_touches[index];
-		public static Touch[] touches => s_touches.ToArray();
 		static bool MouseFromTouch(TouchPhase want) {
 			if (!simulateMouseWithTouches || s_touches.Count == 0) return false;
 			TouchPhase p = s_touches[0].phase;
 			if (want == TouchPhase.Began) return p == TouchPhase.Began;
-			if (want == TouchPhase.Ended) return p == TouchPhase.Ended || p == TouchPhase.Canceled;
 			return p != TouchPhase.Ended && p != TouchPhase.Canceled;
 		}
 
 		// ---- frame edges ----
 		internal static void BeginFrame() {
-			s_down.Clear(); s_up.Clear();
-			s_down.UnionWith(s_pendDown); s_up.UnionWith(s_pendUp);
-			s_pendDown.Clear(); s_pendUp.Clear();
+			s_down.Clear();
+			s_down.UnionWith(s_pendDown);
+			s_pendDown.Clear();
 			s_touches.Clear();
 			s_fingers.RemoveAll(f => f.began && f.ending && f.touch.phase == TouchPhase.Ended);
 			foreach (Finger f in s_fingers) {
@@ -91,15 +79,15 @@ namespace UnityEngine {
 				if (!f.began) { phase = TouchPhase.Began; f.began = true; }
 				else if (f.ending) phase = TouchPhase.Ended;
 				else phase = (f.pos - f.lastPos).sqrMagnitude > 1e-6f ? TouchPhase.Moved : TouchPhase.Stationary;
-				f.touch = new Touch { fingerId = f.id, position = f.pos, deltaPosition = f.pos - f.lastPos, deltaTime = Time.unscaledDeltaTime, tapCount = 1, phase = phase };
+				f.touch = new Touch { fingerId = f.id, position = f.pos, phase = phase };
 				f.lastPos = f.pos;
 				s_touches.Add(f.touch);
 			}
 		}
 		internal static void EndFrame() { }
 		internal static void Reset() {
-			s_held.Clear(); s_pendDown.Clear(); s_pendUp.Clear(); s_down.Clear(); s_up.Clear();
-			s_fingers.Clear(); s_touches.Clear(); s_mouse = Vector3.zero; simulateMouseWithTouches = true;
+			s_held.Clear(); s_pendDown.Clear(); s_down.Clear();
+			s_fingers.Clear(); s_touches.Clear(); simulateMouseWithTouches = true;
 		}
 	}
 
@@ -107,11 +95,8 @@ namespace UnityEngine {
 	public partial class Camera : Behaviour {
 		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 5f;
-		float m_aspect = -1f;
-		public float aspect { get => m_aspect > 0 ? m_aspect : (float)Screen.width / Screen.height; set => m_aspect = value; }
-		public void ResetAspect() => m_aspect = -1f;
+		public float aspect => (float)Screen.width / Screen.height;
 		public int cullingMask { get; set; } = -1;
-		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 
 		public static Camera main {
 			get {

@@ -21,7 +21,6 @@ namespace NodeEditorFramework {
 		public float PatternPadTime;
 		[SerializeField] int startNode;
 		public Node StartNode { get; private set; }
-		public void OnBeforeSerialize() { }
 		public void OnAfterDeserialize() {
 			if (nodes == null) nodes = new List<Node>();
 			StartNode = startNode >= 0 && startNode < nodes.Count ? nodes[startNode] : null;

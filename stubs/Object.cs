@@ -4,7 +4,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine {
 	public partial class Object {
@@ -35,14 +34,11 @@ namespace UnityEngine {
 		// Instantiate: see Serialization.cs for the cloning rules.
 		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Instantiate(original, null, null, null, false);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Instantiate(original, position, rotation, null, false);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Instantiate(original, position, rotation, parent, false);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Instantiate(original, null, null, parent, false);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Instantiate(original, null, null, parent, worldPositionStays);
 
 		public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
 		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Engine.DestroyNow(obj);
 
 		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 		public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
@@ -59,36 +55,20 @@ namespace UnityEngine {
 		}
 	}
 
-	public partial class ScriptableObject : Object {
-		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-		public static ScriptableObject CreateInstance(Type type) {
-			var so = (ScriptableObject)Activator.CreateInstance(type, true);
-			Serialization.FillNulls(so);
-			Engine.SendScriptableObjectEnable(so);
-			return so;
-		}
-		public static ScriptableObject CreateInstance(string className) {
-			Type t = Serialization.FindType(className);
-			return t == null ? null : CreateInstance(t);
-		}
-	}
+	public partial class ScriptableObject : Object { }
 
 	public partial class Component : Object {
 		internal GameObject m_gameObject;
 		public GameObject gameObject => m_gameObject;
 		public Transform transform => m_gameObject?.m_transform;
 		public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
-		public bool CompareTag(string tag) => m_gameObject.CompareTag(tag);
 
 		public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
 		public T[] GetComponents<T>() => m_gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>();
-		public T GetComponentInChildren<T>(bool includeInactive) => m_gameObject.GetComponentInChildren<T>(includeInactive);
 		public Component GetComponentInChildren(Type type) => m_gameObject.GetComponentInChildren(type);
 		public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => m_gameObject.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => m_gameObject.GetComponentInParent<T>();
 
 		// Hooks for the stand-in's own components.
 		internal virtual void EngineOnEnable() { }
@@ -108,8 +88,6 @@ namespace UnityEngine {
 
 	public partial class MonoBehaviour : Behaviour {
 		public Coroutine StartCoroutine(IEnumerator routine) => Coroutines.Start(this, routine);
-		public void StopCoroutine(Coroutine routine) => Coroutines.Stop(this, routine);
-		public void StopCoroutine(IEnumerator routine) => Coroutines.Stop(this, routine);
 		public void StopAllCoroutines() => Coroutines.StopAll(this);
 	}
 
@@ -143,7 +121,6 @@ namespace UnityEngine {
 		public int layer { get; set; }
 		public string tag { get => m_tag; set => m_tag = value ?? "Untagged"; }
 		public bool CompareTag(string tag) => m_tag == tag;
-		public Scene scene => SceneManager.GetActiveScene();
 		public bool activeSelf => m_activeSelf;
 		public bool activeInHierarchy {
 			get { for (Transform t = m_transform; t != null; t = t.m_parent) if (!t.m_gameObject.m_activeSelf) return false; return true; }
@@ -161,8 +138,7 @@ namespace UnityEngine {
 			if (type == typeof(Transform)) return m_transform;
 			if (type == typeof(RectTransform)) return EnsureRectTransform();
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && GetComponent(req) == null && !req.IsAbstract) AddComponent(req);
+				if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null && !rc.m_Type0.IsAbstract) AddComponent(rc.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.m_gameObject = this;
 			m_components.Add(c);
@@ -186,9 +162,7 @@ namespace UnityEngine {
 
 		public T GetComponent<T>() { foreach (Component c in m_components) if (c is T t && !c.m_destroyed) return t; return default; }
 		public Component GetComponent(Type type) { foreach (Component c in m_components) if (type.IsInstanceOfType(c) && !c.m_destroyed) return c; return null; }
-		public Component GetComponent(string type) { foreach (Component c in m_components) if (c.GetType().Name == type && !c.m_destroyed) return c; return null; }
 		public T[] GetComponents<T>() { var l = new List<T>(); foreach (Component c in m_components) if (c is T t && !c.m_destroyed) l.Add(t); return l.ToArray(); }
-		public Component[] GetComponents(Type type) { var l = new List<Component>(); foreach (Component c in m_components) if (type.IsInstanceOfType(c) && !c.m_destroyed) l.Add(c); return l.ToArray(); }
 
 		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
 		public T GetComponentInChildren<T>(bool includeInactive) {
@@ -224,25 +198,11 @@ namespace UnityEngine {
 					if (includeInactive || t.m_children[i].m_gameObject.m_activeSelf) stack.Push(t.m_children[i]);
 			}
 		}
-
-		// Active scene objects only. "a/b/c" is a path from any object named "a" (a leading "/" means a root).
-		public static GameObject Find(string name) {
-			if (string.IsNullOrEmpty(name)) return null;
-			bool rootOnly = name.StartsWith("/");
-			string[] parts = name.TrimStart('/').Split('/');
-			foreach (GameObject g in Engine.SceneObjectsSnapshot()) {
-				if (g.m_destroyed || g.m_name != parts[0] || (rootOnly && g.m_transform.m_parent != null) || !g.activeInHierarchy) continue;
-				if (parts.Length == 1) return g;
-				Transform t = g.m_transform.Find(string.Join("/", parts, 1, parts.Length - 1));
-				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-			}
-			return null;
-		}
 	}
 
 	public enum Space { World, Self }
 
-	public partial class Transform : Component, IEnumerable {
+	public partial class Transform : Component {
 		internal Transform m_parent;
 		internal readonly List<Transform> m_children = new List<Transform>();
 		internal Vector3 m_localPosition;
@@ -252,7 +212,6 @@ namespace UnityEngine {
 		public Vector3 localPosition { get => m_localPosition; set => m_localPosition = value; }
 		public Quaternion localRotation { get => m_localRotation; set => m_localRotation = value; }
 		public Vector3 localScale { get => m_localScale; set => m_localScale = value; }
-		public Vector3 localEulerAngles { get => m_localRotation.eulerAngles; set => m_localRotation = Quaternion.Euler(value); }
 		public Vector3 position {
 			get => m_parent == null ? m_localPosition : m_parent.TransformPoint(m_localPosition);
 			set => m_localPosition = m_parent == null ? value : m_parent.InverseTransformPoint(value);
@@ -263,23 +222,12 @@ namespace UnityEngine {
 		}
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => m_parent == null ? m_localScale : Vector3.Scale(m_parent.lossyScale, m_localScale);
-		public Vector3 right { get => rotation * Vector3.right; set => rotation = FromTo(Vector3.right, value); }
-		public Vector3 up { get => rotation * Vector3.up; set => rotation = FromTo(Vector3.up, value); }
+		public Vector3 right => rotation * Vector3.right;
 		public Vector3 forward => rotation * Vector3.forward;
-		static Quaternion FromTo(Vector3 from, Vector3 to) {
-			Vector3 a = from.normalized, b = to.normalized;
-			float d = Vector3.Dot(a, b);
-			if (d < -0.99999f) return Quaternion.AngleAxis(180f, Vector3.forward);
-			Vector3 c = Vector3.Cross(a, b);
-			float ang = (float)Math.Atan2(c.magnitude, d) * Mathf.Rad2Deg;
-			return c.sqrMagnitude < 1e-12f ? Quaternion.identity : Quaternion.AngleAxis(ang, c);
-		}
 
 		public Transform parent { get => m_parent; set => SetParent(value, true); }
-		public Transform root { get { Transform t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
 		public int childCount => m_children.Count;
 		public Transform GetChild(int index) => m_children[index];
-		public IEnumerator GetEnumerator() => new List<Transform>(m_children).GetEnumerator();
 		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
 
 		public Transform Find(string path) {
@@ -313,16 +261,12 @@ namespace UnityEngine {
 			Engine.ActivationChanged(m_gameObject, before);
 		}
 		static float Div(float a, float b) => Math.Abs(b) < 1e-9f ? a : a / b;
-		public void DetachChildren() { foreach (Transform c in new List<Transform>(m_children)) c.SetParent(null, true); }
-		public int GetSiblingIndex() => m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
 		public void SetSiblingIndex(int index) {
 			if (m_parent == null) return;
 			List<Transform> l = m_parent.m_children;
 			l.Remove(this);
 			l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
 		}
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
 		public Vector3 TransformPoint(Vector3 p) {
 			Vector3 inParent = m_localPosition + m_localRotation * Vector3.Scale(m_localScale, p);
@@ -333,21 +277,13 @@ namespace UnityEngine {
 			Vector3 v = Quaternion.Inverse(m_localRotation) * (q - m_localPosition);
 			return new Vector3(Div(v.x, m_localScale.x), Div(v.y, m_localScale.y), Div(v.z, m_localScale.z));
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-		public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);
 
-		public void Translate(Vector3 t) => Translate(t, Space.Self);
-		public void Translate(Vector3 t, Space relativeTo) => position += relativeTo == Space.World ? t : TransformDirection(t);
-		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
-		public void Translate(Vector3 t, Transform relativeTo) => position += relativeTo == null ? t : relativeTo.TransformDirection(t);
 		public void Rotate(Vector3 eulers) => Rotate(eulers, Space.Self);
 		public void Rotate(Vector3 eulers, Space relativeTo) {
 			Quaternion q = Quaternion.Euler(eulers);
 			if (relativeTo == Space.Self) m_localRotation = m_localRotation * q;
 			else rotation = q * rotation;
 		}
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z), Space.Self);
 		public void Rotate(float x, float y, float z, Space relativeTo) => Rotate(new Vector3(x, y, z), relativeTo);
 		public void Rotate(Vector3 axis, float angle) => Rotate(axis, angle, Space.Self);
 		public void Rotate(Vector3 axis, float angle, Space relativeTo) {
@@ -371,18 +307,6 @@ namespace UnityEngine {
 			get => new Vector2(m_localPosition.x, m_localPosition.y);
 			set => m_localPosition = new Vector3(value.x, value.y, m_localPosition.z);
 		}
-		public Vector3 anchoredPosition3D {
-			get => m_localPosition; set => m_localPosition = value;
-		}
 		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-		public Vector2 offsetMin => anchoredPosition - new Vector2(sizeDelta.x * pivot.x, sizeDelta.y * pivot.y);
-		public Vector2 offsetMax => anchoredPosition + new Vector2(sizeDelta.x * (1 - pivot.x), sizeDelta.y * (1 - pivot.y));
-		public void SetSizeWithCurrentAnchors(Axis axis, float size) { if (axis == Axis.Horizontal) sizeDelta = new Vector2(size, sizeDelta.y); else sizeDelta = new Vector2(sizeDelta.x, size); }
-		public void GetWorldCorners(Vector3[] corners) {
-			Rect r = rect;
-			corners[0] = TransformPoint(new Vector3(r.x, r.y, 0)); corners[1] = TransformPoint(new Vector3(r.x, r.y + r.height, 0));
-			corners[2] = TransformPoint(new Vector3(r.x + r.width, r.y + r.height, 0)); corners[3] = TransformPoint(new Vector3(r.x + r.width, r.y, 0));
-		}
-		public enum Axis { Horizontal, Vertical }
 	}
 }

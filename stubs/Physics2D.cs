@@ -1,16 +1,16 @@
 // Stand-in for part of the Unity engine: 2D physics. Bodies are integrated once per fixed step (gravity
 // -9.81 x gravityScale, forces, ConstantForce2D, linear drag; kinematic bodies ignore forces and gravity but
-// move by their velocity, as in Unity; MovePosition/MoveRotation apply at the next step). There is no
+// move by their velocity, as in Unity; MovePosition applies at the next step). There is no
 // collision response. Overlaps are tested on world AABBs (circles by distance) and give trigger messages
-// (OnTriggerEnter2D/Stay2D/Exit2D with the other collider) when either collider is a trigger, otherwise
-// collision messages (OnCollisionEnter2D/Stay2D/Exit2D with a Collision2D) when one body is dynamic; only
-// pairs where at least one side has a Rigidbody2D on itself or a parent, and not two colliders of one body.
+// (OnTriggerEnter2D/Stay2D/Exit2D with the other collider) when either collider is a trigger (the game has
+// no collision handlers, so no collision messages are sent); only pairs where at least one side has a
+// Rigidbody2D on itself or a parent, and not two colliders of one body.
 // Layers: the built-in ones plus the names the game uses, numbered from 8.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum ForceMode2D { Force = 0, Impulse = 1 }
+	public enum ForceMode2D { Force = 0 }
 	public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
 
 	public struct LayerMask {
@@ -19,53 +19,20 @@ namespace UnityEngine {
 			s_names[0] = "Default"; s_names[1] = "TransparentFX"; s_names[2] = "Ignore Raycast"; s_names[4] = "Water"; s_names[5] = "UI";
 			s_names[8] = "Player"; s_names[9] = "Elevated"; s_names[10] = "Glow"; s_names[11] = "ShieldLine";
 		}
-		int m_Mask;
-		public int value { get => m_Mask; set => m_Mask = value; }
-		public static implicit operator int(LayerMask mask) => mask.m_Mask;
-		public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 		public static int NameToLayer(string layerName) => Array.IndexOf(s_names, layerName);
-		public static string LayerToName(int layer) => layer >= 0 && layer < 32 ? s_names[layer] ?? "" : "";
-		public static int GetMask(params string[] layerNames) {
-			int m = 0;
-			foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) m |= 1 << l; }
-			return m;
-		}
 	}
 
 	public struct RaycastHit2D {
 		public Collider2D collider { get; set; }
 		public Vector2 point { get; set; }
-		public Vector2 normal { get; set; }
-		public float distance { get; set; }
-		public float fraction { get; set; }
-		public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
 		public Transform transform => collider != null ? collider.transform : null;
-		public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
 	}
 
-	public struct ContactPoint2D {
-		public Vector2 point { get; set; }
-		public Vector2 normal { get; set; }
-		public Collider2D collider { get; set; }
-		public Collider2D otherCollider { get; set; }
-	}
-	public class Collision2D {
-		public Collider2D collider { get; internal set; }
-		public Collider2D otherCollider { get; internal set; }
-		public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-		public Rigidbody2D otherRigidbody => otherCollider != null ? otherCollider.attachedRigidbody : null;
-		public GameObject gameObject => collider != null ? collider.gameObject : null;
-		public Transform transform => collider != null ? collider.transform : null;
-		public Vector2 relativeVelocity { get; internal set; }
-		public ContactPoint2D[] contacts { get; internal set; } = new ContactPoint2D[0];
-		public bool enabled => true;
-	}
 
 	public class Rigidbody2D : Component {
 		internal Vector2 m_force;
 		internal float m_torque;
 		internal Vector2? m_movePosition;
-		internal float? m_moveRotation;
 		public Vector2 velocity { get; set; }
 		public float angularVelocity { get; set; }
 		public float gravityScale { get; set; } = 1f;
@@ -81,19 +48,12 @@ namespace UnityEngine {
 			get => transform.position;
 			set { Vector3 p = transform.position; transform.position = new Vector3(value.x, value.y, p.z); }
 		}
-		public float rotation { get => transform.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
 		public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
-		public void AddForce(Vector2 force, ForceMode2D mode) { if (mode == ForceMode2D.Force) m_force += force; else velocity += force / Math.Max(mass, 1e-4f); }
+		public void AddForce(Vector2 force, ForceMode2D mode) { m_force += force; }
 		public void AddRelativeForce(Vector2 relativeForce) => AddRelativeForce(relativeForce, ForceMode2D.Force);
 		public void AddRelativeForce(Vector2 relativeForce, ForceMode2D mode) => AddForce(transform.rotation * (Vector3)relativeForce, mode);
-		public void AddTorque(float torque) => AddTorque(torque, ForceMode2D.Force);
-		public void AddTorque(float torque, ForceMode2D mode) { if (mode == ForceMode2D.Force) m_torque += torque; else angularVelocity += torque / Math.Max(inertia, 1e-4f) * Mathf.Rad2Deg; }
+		public void AddTorque(float torque, ForceMode2D mode) { m_torque += torque; }
 		public void MovePosition(Vector2 position) => m_movePosition = position;
-		public void MoveRotation(float angle) => m_moveRotation = angle;
-		public bool IsSleeping() => false;
-		public bool IsAwake() => true;
-		public void WakeUp() { }
-		public void Sleep() { }
 
 		internal void Integrate(float dt) {
 			if (bodyType == RigidbodyType2D.Dynamic) {
@@ -113,8 +73,7 @@ namespace UnityEngine {
 			if (m_movePosition != null) { position = m_movePosition.Value; m_movePosition = null; }
 			else if (velocity != Vector2.zero) position += velocity * dt;
 			if (freezeRotation) angularVelocity = 0;
-			if (m_moveRotation != null) { rotation = m_moveRotation.Value; m_moveRotation = null; }
-			else if (angularVelocity != 0) transform.Rotate(0, 0, angularVelocity * dt, Space.World);
+			if (angularVelocity != 0) transform.Rotate(0, 0, angularVelocity * dt, Space.World);
 		}
 	}
 
@@ -125,15 +84,8 @@ namespace UnityEngine {
 	}
 	public class Joint2D : Behaviour {
 		public Rigidbody2D connectedBody { get; set; }
-		public bool enableCollision { get; set; }
-		public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
 	}
-	public class AnchoredJoint2D : Joint2D {
-		public Vector2 anchor { get; set; }
-		public Vector2 connectedAnchor { get; set; }
-		public bool autoConfigureConnectedAnchor { get; set; } = true;
-	}
-	public class HingeJoint2D : AnchoredJoint2D { public bool useMotor { get; set; } public bool useLimits { get; set; } }
+	public class HingeJoint2D : Joint2D { }
 
 	// World shape: an AABB, or a circle.
 	internal struct Shape2D {
@@ -187,8 +139,6 @@ namespace UnityEngine {
 	public class Collider2D : Behaviour {
 		public bool isTrigger { get; set; }
 		public Vector2 offset { get; set; }
-		public bool usedByEffector { get; set; }
-		public float density { get; set; } = 1f;
 		public Rigidbody2D attachedRigidbody => m_gameObject?.GetComponentInParent<Rigidbody2D>();
 		internal virtual Shape2D WorldShape() => Shape2D.Box(transform.position, transform.position);
 		public Bounds bounds {
@@ -198,8 +148,6 @@ namespace UnityEngine {
 				return new Bounds(new Vector3(c.x, c.y, transform.position.z), new Vector3(size.x, size.y, 0f));
 			}
 		}
-		public bool OverlapPoint(Vector2 point) => WorldShape().Contains(point);
-		public bool IsTouching(Collider2D collider) => collider != null && WorldShape().Overlaps(collider.WorldShape());
 		internal Vector2 Point(Vector2 local) => transform.TransformPoint(local + offset);
 	}
 	public class BoxCollider2D : Collider2D {
@@ -220,27 +168,16 @@ namespace UnityEngine {
 	public class EdgeCollider2D : Collider2D {
 		public Vector2[] points { get; set; } = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
 		public float edgeRadius { get; set; }
-		public int pointCount => points.Length;
-		public int edgeCount => Math.Max(0, points.Length - 1);
 		internal override Shape2D WorldShape() => Shape2D.Points(Array.ConvertAll(points, p => Point(p)), edgeRadius);
-	}
-	public class PolygonCollider2D : Collider2D {
-		public Vector2[] points { get; set; } = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
-		public int pathCount => 1;
-		public Vector2[] GetPath(int index) => points;
-		public void SetPath(int index, Vector2[] path) => points = path;
-		internal override Shape2D WorldShape() => Shape2D.Points(Array.ConvertAll(points, p => Point(p)), 0f);
 	}
 
 	public static class Physics2D {
-		public const int IgnoreRaycastLayer = 4;
-		public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
 		public const int AllLayers = -1;
 		public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
 		public static bool queriesHitTriggers { get; set; } = true;
 		public static bool queriesStartInColliders { get; set; } = true;
 		static readonly HashSet<(int, int)> s_ignoredLayers = new HashSet<(int, int)>();
-		static Dictionary<(Collider2D, Collider2D), bool> s_contacts = new Dictionary<(Collider2D, Collider2D), bool>();
+		static HashSet<(Collider2D, Collider2D)> s_contacts = new HashSet<(Collider2D, Collider2D)>();
 
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) {
 			var k = (Math.Min(layer1, layer2), Math.Max(layer1, layer2));
@@ -259,7 +196,6 @@ namespace UnityEngine {
 			return l;
 		}
 
-		public static RaycastHit2D Linecast(Vector2 start, Vector2 end) => Linecast(start, end, DefaultRaycastLayers);
 		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask) {
 			var hit = new RaycastHit2D();
 			float best = float.MaxValue;
@@ -269,7 +205,7 @@ namespace UnityEngine {
 				if (t < 0 || t >= best) continue;
 				best = t;
 				Vector2 p = start + (end - start) * t;
-				hit = new RaycastHit2D { collider = c, point = p, fraction = t, distance = (end - start).magnitude * t, normal = -(end - start).normalized };
+				hit = new RaycastHit2D { collider = c, point = p };
 			}
 			return hit;
 		}
@@ -280,13 +216,6 @@ namespace UnityEngine {
 			foreach (var (c, s) in Colliders(layerMask, true)) if (s.Overlaps(q)) l.Add(c);
 			return l.ToArray();
 		}
-		public static Collider2D OverlapCircle(Vector2 point, float radius) => OverlapCircle(point, radius, AllLayers);
-		public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) { Collider2D[] a = OverlapCircleAll(point, radius, layerMask); return a.Length > 0 ? a[0] : null; }
-		public static Collider2D OverlapPoint(Vector2 point) => OverlapPoint(point, AllLayers);
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask) {
-			foreach (var (c, s) in Colliders(layerMask, true)) if (s.Contains(point)) return c;
-			return null;
-		}
 
 		// One physics step: integrate bodies, then find overlapping pairs and send their messages.
 		internal static void Step(float dt) {
@@ -296,53 +225,34 @@ namespace UnityEngine {
 			List<(Collider2D c, Shape2D s)> cols = Colliders(AllLayers, false);
 			var rbs = new Rigidbody2D[cols.Count];
 			for (int i = 0; i < cols.Count; i++) rbs[i] = cols[i].c.attachedRigidbody;
-			var now = new Dictionary<(Collider2D, Collider2D), bool>();
+			var now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++) {
 					Rigidbody2D ra = rbs[i], rb = rbs[j];
 					if (ra == null && rb == null) continue;
 					if (ra != null && ra == rb) continue;
 					Collider2D a = cols[i].c, b = cols[j].c;
-					bool trigger = a.isTrigger || b.isTrigger;
-					if (!trigger && !(ra != null && ra.bodyType == RigidbodyType2D.Dynamic) && !(rb != null && rb.bodyType == RigidbodyType2D.Dynamic)) continue;
+					if (!a.isTrigger && !b.isTrigger) continue;
 					if (s_ignoredLayers.Count > 0 && GetIgnoreLayerCollision(a.gameObject.layer, b.gameObject.layer)) continue;
 					if (!cols[i].s.Overlaps(cols[j].s)) continue;
 					var key = a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a);
-					now[key] = trigger;
+					now.Add(key);
 				}
-			Dictionary<(Collider2D, Collider2D), bool> before = s_contacts;
+			HashSet<(Collider2D, Collider2D)> before = s_contacts;
 			s_contacts = now;
-			foreach (var kv in now) {
-				bool was = before.ContainsKey(kv.Key);
-				Send(kv.Key.Item1, kv.Key.Item2, kv.Value, was ? "Stay2D" : "Enter2D");
-			}
-			foreach (var kv in before)
-				if (!now.ContainsKey(kv.Key) && kv.Key.Item1 != null && kv.Key.Item2 != null) Send(kv.Key.Item1, kv.Key.Item2, kv.Value, "Exit2D");
+			foreach (var k in now) Send(k.Item1, k.Item2, before.Contains(k) ? "Stay2D" : "Enter2D");
+			foreach (var k in before)
+				if (!now.Contains(k) && k.Item1 != null && k.Item2 != null) Send(k.Item1, k.Item2, "Exit2D");
 		}
-		static void Send(Collider2D a, Collider2D b, bool trigger, string suffix) {
-			if (trigger) {
-				Deliver(a, "OnTrigger" + suffix, b);
-				if (a != null && b != null) Deliver(b, "OnTrigger" + suffix, a);
-			} else {
-				Deliver(a, "OnCollision" + suffix, MakeCollision(a, b));
-				if (a != null && b != null) Deliver(b, "OnCollision" + suffix, MakeCollision(b, a));
-			}
+		static void Send(Collider2D a, Collider2D b, string suffix) {
+			Deliver(a, "OnTrigger" + suffix, b);
+			if (a != null && b != null) Deliver(b, "OnTrigger" + suffix, a);
 		}
 		static void Deliver(Collider2D self, string message, object arg) {
 			if (self == null) return;
 			Engine.SendPhysics(self.gameObject, message, arg);
 			Rigidbody2D rb = self.attachedRigidbody;
 			if (rb != null && rb.gameObject != self.gameObject) Engine.SendPhysics(rb.gameObject, message, arg);
-		}
-		static Collision2D MakeCollision(Collider2D self, Collider2D other) {
-			Rigidbody2D rs = self.attachedRigidbody, ro = other.attachedRigidbody;
-			Vector2 vs = rs != null ? rs.velocity : Vector2.zero, vo = ro != null ? ro.velocity : Vector2.zero;
-			Shape2D a = self.WorldShape(), b = other.WorldShape();
-			Vector2 p = (a.center + b.center) * 0.5f;
-			return new Collision2D {
-				collider = other, otherCollider = self, relativeVelocity = vo - vs,
-				contacts = new[] { new ContactPoint2D { point = p, normal = (a.center - b.center).normalized, collider = other, otherCollider = self } }
-			};
 		}
 		internal static void Reset() { s_contacts.Clear(); s_ignoredLayers.Clear(); gravity = new Vector2(0f, -9.81f); }
 	}

@@ -7,8 +7,6 @@ using System.IO;
 using System.Text.Json;
 
 namespace UnityEngine {
-	public class PlayerPrefsException : Exception { public PlayerPrefsException(string error) : base(error) { } }
-
 	public static class PlayerPrefs {
 		static Dictionary<string, object> s_values;
 		static string s_file;
@@ -57,17 +55,13 @@ namespace UnityEngine {
 
 		public static void SetInt(string key, int value) { Values[key] = value; Write(); }
 		public static void SetFloat(string key, float value) { Values[key] = value; Write(); }
-		public static void SetString(string key, string value) { Values[key] = value ?? ""; Write(); }
 		public static int GetInt(string key) => GetInt(key, 0);
 		public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 		public static float GetFloat(string key) => GetFloat(key, 0f);
 		public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-		public static string GetString(string key) => GetString(key, "");
-		public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		public static bool HasKey(string key) => Values.ContainsKey(key);
 		public static void DeleteKey(string key) { if (Values.Remove(key)) Write(); }
 		public static void DeleteAll() { Values.Clear(); Write(); }
-		public static void Save() { }
 		internal static void ResetCache() { s_values = null; s_file = null; }
 	}
 }

@@ -16,10 +16,8 @@ namespace UnityEngine {
 		[SerializeField] string m_SortingLayerName = "Default";
 		[SerializeField] int m_SortingOrder;
 		[SerializeField] Material[] m_Materials = new Material[0];
-		[SerializeField] Vector3 m_LocalBoundsSize;
 		bool ownMaterials;
 		public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-		public bool isVisible => m_Enabled && gameObject.activeInHierarchy;
 		public string sortingLayerName { get => m_SortingLayerName; set => m_SortingLayerName = string.IsNullOrEmpty(value) ? "Default" : value; }
 		public int sortingLayerID { get => SortingLayer.NameToID(m_SortingLayerName); set => m_SortingLayerName = SortingLayer.IDToName(value); }
 		public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
@@ -43,9 +41,8 @@ namespace UnityEngine {
 			for (int i = 0; i < copies.Length; i++) copies[i] = m_Materials[i] == null ? null : new Material(m_Materials[i]);
 			m_Materials = copies; ownMaterials = true;
 		}
-		// Size of the drawn area before scaling (set by scene builders); SpriteRenderer uses its sprite's size.
-		public Vector3 localBoundsSize { get => m_LocalBoundsSize; set => m_LocalBoundsSize = value; }
-		protected virtual Bounds LocalBounds => new Bounds(Vector3.zero, m_LocalBoundsSize);
+		// The drawn area before scaling: none for a plain renderer; SpriteRenderer uses its sprite's size.
+		protected virtual Bounds LocalBounds => new Bounds(Vector3.zero, Vector3.zero);
 		public Bounds bounds {
 			get {
 				Vector3 s = transform.lossyScale;
@@ -59,31 +56,18 @@ namespace UnityEngine {
 	public class SpriteRenderer : Renderer {
 		[SerializeField] Sprite m_Sprite;
 		[SerializeField] Color m_Color = Color.white;
-		[SerializeField] bool m_FlipX, m_FlipY;
 		public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
 		public Color color { get => m_Color; set => m_Color = value; }
-		public bool flipX { get => m_FlipX; set => m_FlipX = value; }
-		public bool flipY { get => m_FlipY; set => m_FlipY = value; }
 		protected override Bounds LocalBounds => m_Sprite != null ? m_Sprite.bounds : new Bounds(Vector3.zero, Vector3.zero);
 	}
 
 	public class LineRenderer : Renderer {
 		[SerializeField] Vector3[] m_Positions = new Vector3[0];
-		[SerializeField] float m_StartWidth = 1f, m_EndWidth = 1f;
-		[SerializeField] Color m_StartColor = Color.white, m_EndColor = Color.white;
-		[SerializeField] bool m_UseWorldSpace = true;
-		public int positionCount { get => m_Positions.Length; set { var p = new Vector3[System.Math.Max(0, value)]; System.Array.Copy(m_Positions, p, System.Math.Min(p.Length, m_Positions.Length)); m_Positions = p; } }
-		public void SetVertexCount(int count) { positionCount = count; }
+		public void SetVertexCount(int count) { var p = new Vector3[System.Math.Max(0, count)]; System.Array.Copy(m_Positions, p, System.Math.Min(p.Length, m_Positions.Length)); m_Positions = p; }
 		public void SetPosition(int index, Vector3 position) { m_Positions[index] = position; }
-		public Vector3 GetPosition(int index) => m_Positions[index];
 		public void SetPositions(Vector3[] positions) { int n = System.Math.Min(positions.Length, m_Positions.Length); for (int i = 0; i < n; i++) m_Positions[i] = positions[i]; }
-		public void SetWidth(float start, float end) { m_StartWidth = start; m_EndWidth = end; }
-		public void SetColors(Color start, Color end) { m_StartColor = start; m_EndColor = end; }
-		public float startWidth { get => m_StartWidth; set => m_StartWidth = value; }
-		public float endWidth { get => m_EndWidth; set => m_EndWidth = value; }
-		public Color startColor { get => m_StartColor; set => m_StartColor = value; }
-		public Color endColor { get => m_EndColor; set => m_EndColor = value; }
-		public bool useWorldSpace { get => m_UseWorldSpace; set => m_UseWorldSpace = value; }
+		public void SetWidth(float start, float end) { }
+		public void SetColors(Color start, Color end) { }
 	}
 
 	public class TrailRenderer : Renderer {
@@ -94,35 +78,22 @@ namespace UnityEngine {
 	public class MeshRenderer : Renderer { }
 	public class ParticleSystemRenderer : Renderer { }
 
-	public class Texture : Object {
-		[SerializeField] protected int m_Width, m_Height;
-		public virtual int width { get => m_Width; set => m_Width = value; }
-		public virtual int height { get => m_Height; set => m_Height = value; }
-	}
-
-	public class Texture2D : Texture {
-		Dictionary<(int, int), Color> pixels = new Dictionary<(int, int), Color>();
+	public class Texture2D : Object {
 		public Texture2D() { }
-		public Texture2D(int width, int height) { m_Width = width; m_Height = height; }
-		static int Clamp(int v, int size) => size <= 0 ? v : Mathf.Clamp(v, 0, size - 1);
-		// Unset pixels are white (opaque).
-		public Color GetPixel(int x, int y) => pixels.TryGetValue((Clamp(x, m_Width), Clamp(y, m_Height)), out var c) ? c : Color.white;
-		public void SetPixel(int x, int y, Color color) { pixels[(Clamp(x, m_Width), Clamp(y, m_Height))] = color; }
+		// No pixels are stored: every pixel is white (opaque).
+		public Color GetPixel(int x, int y) => Color.white;
 	}
 
 	public class Sprite : Object {
 		[SerializeField] Texture2D m_Texture;
 		[SerializeField] Rect m_Rect;
+		// Pivot in pixels from the rect's bottom-left corner, as in Unity.
 		[SerializeField] Vector2 m_Pivot;
 		[SerializeField] float m_PixelsPerUnit = 100f;
 		[SerializeField] Vector4 m_Border;
 		public Sprite() { }
 		public Texture2D texture { get => m_Texture; set => m_Texture = value; }
-		public Rect rect { get => m_Rect; set => m_Rect = value; }
 		public Rect textureRect => m_Rect;
-		// Pivot in pixels from the rect's bottom-left corner, as in Unity.
-		public Vector2 pivot { get => m_Pivot; set => m_Pivot = value; }
-		public float pixelsPerUnit { get => m_PixelsPerUnit; set => m_PixelsPerUnit = value; }
 		public Vector4 border { get => m_Border; set => m_Border = value; }
 		public Bounds bounds {
 			get {
@@ -147,7 +118,6 @@ namespace UnityEngine {
 		public void SetColor(string name, Color value) { colors[name] = value; }
 		public float GetFloat(string name) => floats.TryGetValue(name, out var f) ? f : 0f;
 		public void SetFloat(string name, float value) { floats[name] = value; }
-		public bool HasProperty(string name) => colors.ContainsKey(name) || floats.ContainsKey(name);
 	}
 
 	public class Mesh : Object {

@@ -10,9 +10,7 @@ namespace UnityEngine {
 		public bool isDone { get; internal set; }
 		public float progress { get; internal set; }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
-		public event Action<AsyncOperation> completed;
-		internal void Complete() { isDone = true; progress = 1f; completed?.Invoke(this); }
+		internal void Complete() { isDone = true; progress = 1f; }
 	}
 }
 
@@ -21,11 +19,8 @@ namespace UnityEngine.SceneManagement {
 		internal Scene(int buildIndex, string name) { this.buildIndex = buildIndex; this.name = name; }
 		public int buildIndex { get; }
 		public string name { get; }
-		public bool isLoaded => buildIndex >= 0;
-		public bool IsValid() => buildIndex >= 0;
 		public override string ToString() => name;
 	}
-	public enum LoadSceneMode { Single, Additive }
 
 	public static class SceneManager {
 		internal static readonly Dictionary<int, (string name, Action build)> s_registered = new Dictionary<int, (string, Action)>();
@@ -34,8 +29,6 @@ namespace UnityEngine.SceneManagement {
 		static bool s_loading;
 		static readonly List<(AsyncOperation op, int index)> s_async = new List<(AsyncOperation, int)>();
 
-		public static int sceneCount => 1;
-		public static int sceneCountInBuildSettings => s_registered.Count;
 		public static Scene GetActiveScene() => s_active;
 
 		public static void LoadScene(int sceneBuildIndex) {
@@ -47,17 +40,10 @@ namespace UnityEngine.SceneManagement {
 			if (i < 0) { Console.WriteLine("Scene '" + sceneName + "' is not registered by the host"); return; }
 			LoadScene(i);
 		}
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => LoadScene(sceneBuildIndex);
-		public static void LoadScene(string sceneName, LoadSceneMode mode) => LoadScene(sceneName);
 		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) {
 			var op = new AsyncOperation();
 			s_async.Add((op, sceneBuildIndex));
 			return op;
-		}
-		public static AsyncOperation LoadSceneAsync(string sceneName) {
-			int i = IndexOf(sceneName);
-			if (i < 0) { Console.WriteLine("Scene '" + sceneName + "' is not registered by the host"); return null; }
-			return LoadSceneAsync(i);
 		}
 		static int IndexOf(string name) {
 			foreach (var kv in s_registered) if (kv.Value.name == name) return kv.Key;
@@ -84,7 +70,6 @@ namespace UnityEngine.SceneManagement {
 			try {
 				Engine.UnloadScene();
 				s_active = new Scene(index, reg.name);
-				Time.s_levelLoadTime = Time.s_time;
 				Engine.BuildScene(reg.build);
 			} finally { s_loading = false; }
 			for (int n = 0; s_pending != null && n < 10; n++) {

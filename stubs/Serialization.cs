@@ -4,8 +4,8 @@
 // [NonSerialized]), declared on the type or a base type, whose type Unity can serialize: primitives,
 // enums, strings, UnityEngine.Object references, engine value types and helper classes (Vector2, Color,
 // Gradient, UnityEvent...), [Serializable] classes/structs, and arrays / List<T> of those. On AddComponent,
-// Instantiate, CreateInstance and asset load, a null List / array / [Serializable]-class field is given an
-// empty value, as Unity's serializer leaves them.
+// Instantiate and asset load, a null List / array / [Serializable]-class field is given an empty value, as
+// Unity's serializer leaves them.
 //
 // Instantiate clones the whole hierarchy (GameObjects, transforms, components: a new instance of the same
 // type, so field initialisers run), then copies serialized fields; references to objects inside the cloned
@@ -21,7 +21,7 @@
 // bools, enums (name or number), arrays (arrays/List<T>), objects for [Serializable] classes and for
 // Vector2/3/4 {"x","y","z","w"}, Color {"r","g","b","a"}, Quaternion {"x","y","z","w"}, Rect {"x","y","width","height"}.
 // A field of a UnityEngine.Object type holds a resource path string (another asset, a host-registered prefab
-// for GameObject/Component fields, or a blank placeholder for Sprite/AudioClip/Texture/Texture2D/Material),
+// for GameObject/Component fields, or a blank placeholder for Sprite/AudioClip/Texture2D/Material),
 // an inline object with its own "$type" (a new ScriptableObject; used for the node graph's nodes), or null.
 // The asset's name is its file name; an inline object's name is its "name" key. Assets are cached by path.
 // After an object is filled, ISerializationCallbackReceiver.OnAfterDeserialize is called on it.
@@ -278,7 +278,6 @@ namespace UnityEngine {
 		}
 
 		public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
-		public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
 		public static Object[] LoadAll(string path, Type systemTypeInstance) {
 			path = Normalize(path);
 			var found = new SortedDictionary<string, Object>(StringComparer.Ordinal);
@@ -301,8 +300,6 @@ namespace UnityEngine {
 			foreach (Object o in found.Values) a.SetValue(o, i++);
 			return (Object[])a;
 		}
-		public static void UnloadAsset(Object assetToUnload) { }
-		public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
 		internal static void ResetCache() => s_cache.Clear();
 
 		static Object LoadFile(string path) {

@@ -35,17 +35,15 @@ namespace UnityEngine.UI {
 		public RectTransform rectTransform => transform as RectTransform;
 	}
 
-	public class MaskableGraphic : Graphic { }
-
-	public class Text : MaskableGraphic {
+	public class Text : Graphic {
 		[SerializeField] string m_Text = "";
 		[SerializeField] int m_FontSize = 14;
 		public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
 		public int fontSize { get => m_FontSize; set => m_FontSize = value; }
 	}
 
-	public class Image : MaskableGraphic {
-		public enum Type { Simple, Sliced, Tiled, Filled }
+	public class Image : Graphic {
+		public enum Type { Simple, Sliced, Filled = 3 }
 		[SerializeField] Sprite m_Sprite;
 		[SerializeField] Sprite m_OverrideSprite;
 		[SerializeField] Type m_Type = Type.Simple;
@@ -59,10 +57,10 @@ namespace UnityEngine.UI {
 	}
 
 	public struct ColorBlock {
-		public Color normalColor, highlightedColor, pressedColor, disabledColor;
+		public Color normalColor, highlightedColor, pressedColor;
 		public static ColorBlock defaultColorBlock => new ColorBlock {
 			normalColor = Color.white, highlightedColor = new Color(0.9607843f, 0.9607843f, 0.9607843f, 1f),
-			pressedColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 1f), disabledColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 0.5019608f) };
+			pressedColor = new Color(0.78431374f, 0.78431374f, 0.78431374f, 1f) };
 	}
 
 	public class Selectable : MonoBehaviour {
@@ -94,7 +92,6 @@ namespace UnityEngine.UI {
 		[SerializeField] bool m_WholeNumbers;
 		[SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 		public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-		public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
 		public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
 		public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value); } }
 		public virtual float value { get => m_Value; set => Set(value); }
@@ -116,20 +113,12 @@ namespace UnityEngine.UI {
 	}
 
 	public class ScrollRect : MonoBehaviour {
-		[SerializeField] RectTransform m_Content;
-		[SerializeField] float m_Vertical = 1f, m_Horizontal;
-		public RectTransform content { get => m_Content; set => m_Content = value; }
+		[SerializeField] float m_Vertical = 1f;
 		public float verticalNormalizedPosition { get => m_Vertical; set => m_Vertical = value; }
-		public float horizontalNormalizedPosition { get => m_Horizontal; set => m_Horizontal = value; }
 	}
 
 	public class LayoutElement : MonoBehaviour {
-		[SerializeField] float m_MinWidth = -1, m_MinHeight = -1, m_PreferredWidth = -1, m_PreferredHeight = -1, m_FlexibleWidth = -1, m_FlexibleHeight = -1;
-		public float minWidth { get => m_MinWidth; set => m_MinWidth = value; }
+		[SerializeField] float m_MinHeight = -1;
 		public float minHeight { get => m_MinHeight; set => m_MinHeight = value; }
-		public float preferredWidth { get => m_PreferredWidth; set => m_PreferredWidth = value; }
-		public float preferredHeight { get => m_PreferredHeight; set => m_PreferredHeight = value; }
-		public float flexibleWidth { get => m_FlexibleWidth; set => m_FlexibleWidth = value; }
-		public float flexibleHeight { get => m_FlexibleHeight; set => m_FlexibleHeight = value; }
 	}
 }
