@@ -94,4 +94,22 @@ public class BayTests {
 			"click HUD/BayPanel/Map Modal/Map/Environment 2", "wait 1");
 		Assert.Same(LevelManager.Instance.Environments[1], LevelManager.Instance.CurrentEnvironment);
 	}
+
+	[Theory]
+	[InlineData(0)]
+	[InlineData(2)]
+	[InlineData(3)]
+	[InlineData(4)]
+	public void EachAttachmentIsUsedFromTheItemButtonAndCoolsDown(int aLevel) {
+		OpenBay();
+		Player.Instance.PlayerData.Money = 100000;
+		Item tAttachment = Shop.Instance.GetItems(ItemType.Attachment).First(i => i.Data.Level == aLevel);
+		Shop.Instance.BuyItem(tAttachment);
+		Assert.Same(tAttachment, Player.Instance.PlayerData.CurrentItems[ItemType.Attachment]);
+		TestGame.Type("click HUD/BayPanel/Buttons/Cargo", "wait 1", "click HUD/BayPanel/Cargo Modal/Frame/Launch", "touch -4 0", "wait 12");
+		GameObject tCountdown = EngineHost.Find("HUD/InGamePanel/Button 1/Button/Countdown");
+		Assert.False(tCountdown.activeSelf);
+		TestGame.Type("click HUD/InGamePanel/Button 1", "wait 0.5");
+		Assert.True(tCountdown.activeSelf);
+	}
 }
