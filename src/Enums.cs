@@ -37,7 +37,7 @@ public enum DamageAmount { None, Small, Medium, Large, Custom }
 public enum BGType { Junk, Stars, Planet, Gas }
 public enum LaserType { Straight, Targeted }
 public enum AttachmentMountPoint { Top }
-public enum AudioType { SoundEffect, Music }
+public enum AudioType { SoundEffect }
 /// <summary>
 /// The scenes by build index.
 /// </summary>

@@ -23,8 +23,7 @@ public class Ferr_JSONValue {
 		SetValue(aValue);
 	}
 	/// <summary>An array. Elements may be plain values, nested object[] arrays or Ferr_JSONValues.</summary>
-	public Ferr_JSONValue(object[]   aArray) { SetValue(aArray); }
-	public Ferr_JSONValue(object[][] aArray) { SetValue(aArray); }
+	public Ferr_JSONValue(object[] aArray) { SetValue(aArray); }
 	
 	public static implicit operator Ferr_JSONValue(float  aValue) { return new Ferr_JSONValue((object)aValue); }
 	public static implicit operator Ferr_JSONValue(int    aValue) { return new Ferr_JSONValue((object)aValue); }
@@ -40,7 +39,7 @@ public class Ferr_JSONValue {
 	/// <summary>
 	/// A member by name. A dotted key walks nested objects: "items.purchased" is this["items"]["purchased"].
 	/// Getting a missing key gives a null value (data null, Length 0), never a null reference.
-	/// Setting a dotted key creates the missing objects on the way; setting on a value that isn't an object throws.
+	/// Setting sets a member of this object; setting on a value that isn't an object throws.
 	/// </summary>
 	public Ferr_JSONValue this[string aKey] {
 		get {
@@ -53,21 +52,15 @@ public class Ferr_JSONValue {
 			return cur ?? MakeNull();
 		}
 		set {
-			string[] keys = aKey.Split('.');
-			Ferr_JSONValue cur = this;
-			for (int i = 0; i < keys.Length - 1; i++) {
-				Ferr_JSONObject member = cur.Find(keys[i]) ?? cur.SetMember(keys[i], new Ferr_JSONValue());
-				cur = member.val;
-			}
-			cur.SetMember(keys[keys.Length - 1], value ?? MakeNull());
+			SetMember(aKey, value ?? MakeNull());
 		}
 	}
 	
-	/// <summary>An array element, or an object's member value in order. Out of range gives a null value, like a missing key.</summary>
+	/// <summary>An array element. Out of range, or on a value that isn't an array, gives a null value, like a missing key.</summary>
 	public Ferr_JSONValue this[int aIndex] {
 		get {
-			if (aIndex < 0 || aIndex >= Length) return MakeNull();
-			return mArray != null ? mArray[aIndex] : mObject[aIndex].val;
+			if (mArray == null || aIndex < 0 || aIndex >= mArray.Count) return MakeNull();
+			return mArray[aIndex];
 		}
 	}
 	
@@ -106,7 +99,7 @@ public class Ferr_JSONValue {
 		}
 	}
 	
-	/// <summary>Compact JSON that FromString reads back to the same values. NaN and infinities are written as null.</summary>
+	/// <summary>Compact JSON that FromString reads back to the same values.</summary>
 	public override string ToString() {
 		if (mObject != null || mArray != null) {
 			int count = Length;
@@ -119,11 +112,8 @@ public class Ferr_JSONValue {
 		if (mData == null)    return "null";
 		if (mData is bool)    return (bool)mData ? "true" : "false";
 		if (mData is string)  return Quote((string)mData);
-		if (mData is float || mData is double) {
-			double d = Convert.ToDouble(mData);
-			if (double.IsNaN(d) || double.IsInfinity(d)) return "null";
-			return mData is float ? ((float)mData).ToString("R", CultureInfo.InvariantCulture) : d.ToString("R", CultureInfo.InvariantCulture);
-		}
+		if (mData is float)   return ((float)mData).ToString("R", CultureInfo.InvariantCulture);
+		if (mData is double)  return ((double)mData).ToString("R", CultureInfo.InvariantCulture);
 		return Convert.ToString(mData, CultureInfo.InvariantCulture); // int or long
 	}
 	
@@ -161,7 +151,7 @@ public class Ferr_JSONValue {
 		return null;
 	}
 	
-	Ferr_JSONObject SetMember(string aName, Ferr_JSONValue aVal) {
+	void SetMember(string aName, Ferr_JSONValue aVal) {
 		if (mObject == null) throw new InvalidOperationException("Ferr_JSONValue: can't set \"" + aName + "\" on a value that isn't an object");
 		Ferr_JSONObject member = Find(aName);
 		if (member == null) {
@@ -170,7 +160,6 @@ public class Ferr_JSONValue {
 		} else {
 			member.val = aVal;
 		}
-		return member;
 	}
 	
 	static object ParseNumber(string aText) {

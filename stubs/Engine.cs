@@ -284,7 +284,6 @@ namespace UnityEngine {
 				Compact();
 			} finally { InFrame = false; }
 			SceneManager.EndOfFrame();
-			Input.EndFrame();
 		}
 
 		internal static void Reset() {

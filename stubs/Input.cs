@@ -3,26 +3,13 @@
 //
 // Host setters: Input.SetKey(key, down), Input.SetTouch(screenPos[, fingerId]) / Input.ClearAllTouches(). A key
 // pressed between frames reads GetKeyDown on the next frame only. A touch reads Began on the first frame, then
-// Moved or Stationary, and Ended on the frame after ClearAllTouches (then it is gone). As in Unity
-// (Input.simulateMouseWithTouches, on by default), the first touch also acts as mouse button 0 and sets
-// mousePosition (zero while there is no touch).
+// Moved or Stationary, and Ended on the frame after ClearAllTouches (then it is gone). As in Unity (by default),
+// the first touch also acts as mouse button 0 and sets mousePosition (zero while there is no touch).
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine {
-	public enum KeyCode {
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Pause = 19, Escape = 27, Space = 32,
-		Comma = 44, Minus = 45, Period = 46, Slash = 47,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		Equals = 61,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127,
-		Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9, KeypadEnter = 271,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-		Mouse0 = 323, Mouse1, Mouse2,
-	}
+	public enum KeyCode { A = 97, B, D = 100, E, Q = 113, R, S, T, W = 119, UpArrow = 273, DownArrow, RightArrow, LeftArrow, Mouse0 = 323 }
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public struct Touch {
 		public int fingerId { get; set; }
@@ -36,8 +23,6 @@ namespace UnityEngine {
 		class Finger { public int id; public Vector2 pos, lastPos; public bool ending, began; public Touch touch; }
 		static readonly List<Finger> s_fingers = new List<Finger>();
 		static readonly List<Touch> s_touches = new List<Touch>();
-
-		public static bool simulateMouseWithTouches { get; set; } = true;
 
 		// ---- host setters ----
 		public static void SetKey(KeyCode key, bool down) {
@@ -57,11 +42,11 @@ namespace UnityEngine {
 		public static bool GetKey(KeyCode key) => s_held.Contains(key) || s_down.Contains(key) || (key == KeyCode.Mouse0 && MouseFromTouch(TouchPhase.Moved));
 		public static bool GetKeyDown(KeyCode key) => s_down.Contains(key) || (key == KeyCode.Mouse0 && MouseFromTouch(TouchPhase.Began));
 		public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-		public static Vector3 mousePosition => simulateMouseWithTouches && s_touches.Count > 0 ? (Vector3)s_touches[0].position : Vector3.zero;
+		public static Vector3 mousePosition => s_touches.Count > 0 ? (Vector3)s_touches[0].position : Vector3.zero;
 		public static int touchCount => s_touches.Count;
 		public static Touch GetTouch(int index) => s_touches[index];
 		static bool MouseFromTouch(TouchPhase want) {
-			if (!simulateMouseWithTouches || s_touches.Count == 0) return false;
+			if (s_touches.Count == 0) return false;
 			TouchPhase p = s_touches[0].phase;
 			if (want == TouchPhase.Began) return p == TouchPhase.Began;
 			return p != TouchPhase.Ended && p != TouchPhase.Canceled;
@@ -84,10 +69,9 @@ namespace UnityEngine {
 				s_touches.Add(f.touch);
 			}
 		}
-		internal static void EndFrame() { }
 		internal static void Reset() {
 			s_held.Clear(); s_pendDown.Clear(); s_down.Clear();
-			s_fingers.Clear(); s_touches.Clear(); simulateMouseWithTouches = true;
+			s_fingers.Clear(); s_touches.Clear();
 		}
 	}
 

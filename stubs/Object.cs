@@ -234,7 +234,6 @@ namespace UnityEngine {
 			Transform t = this;
 			foreach (string part in path.Split('/')) {
 				if (part.Length == 0) continue;
-				if (part == "..") { t = t.m_parent; if (t == null) return null; continue; }
 				Transform next = null;
 				foreach (Transform ch in t.m_children) if (!ch.m_destroyed && ch.m_gameObject.m_name == part) { next = ch; break; }
 				if (next == null) return null;

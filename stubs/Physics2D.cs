@@ -1,5 +1,5 @@
 // Stand-in for part of the Unity engine: 2D physics. Bodies are integrated once per fixed step (gravity
-// -9.81 x gravityScale, forces, ConstantForce2D, linear drag; kinematic bodies ignore forces and gravity but
+// -9.81 x gravityScale, forces and ConstantForce2D on a unit mass, angular drag 0.05; kinematic bodies ignore forces and gravity but
 // move by their velocity, as in Unity; MovePosition applies at the next step). There is no
 // collision response. Overlaps are tested on world AABBs (circles by distance) and give trigger messages
 // (OnTriggerEnter2D/Stay2D/Exit2D with the other collider) when either collider is a trigger (the game has
@@ -11,7 +11,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public enum ForceMode2D { Force = 0 }
-	public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
 
 	public struct LayerMask {
 		static readonly string[] s_names = new string[32];
@@ -36,14 +35,7 @@ namespace UnityEngine {
 		public Vector2 velocity { get; set; }
 		public float angularVelocity { get; set; }
 		public float gravityScale { get; set; } = 1f;
-		public float mass { get; set; } = 1f;
-		public float drag { get; set; }
-		public float angularDrag { get; set; } = 0.05f;
-		public bool simulated { get; set; } = true;
-		public bool freezeRotation { get; set; }
-		public RigidbodyType2D bodyType { get; set; }
-		public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-		public float inertia => mass / 6f;
+		public bool isKinematic { get; set; }
 		public Vector2 position {
 			get => transform.position;
 			set { Vector3 p = transform.position; transform.position = new Vector3(value.x, value.y, p.z); }
@@ -56,29 +48,24 @@ namespace UnityEngine {
 		public void MovePosition(Vector2 position) => m_movePosition = position;
 
 		internal void Integrate(float dt) {
-			if (bodyType == RigidbodyType2D.Dynamic) {
+			if (!isKinematic) {
 				foreach (ConstantForce2D cf in gameObject.GetComponents<ConstantForce2D>()) {
 					if (!cf.enabled) continue;
-					m_force += cf.force + (Vector2)(transform.rotation * (Vector3)cf.relativeForce);
+					m_force += (Vector2)(transform.rotation * (Vector3)cf.relativeForce);
 					m_torque += cf.torque;
 				}
-				float m = Math.Max(mass, 1e-4f);
-				velocity += (Physics2D.gravity * gravityScale + m_force / m) * dt;
-				if (drag > 0) velocity *= 1f / (1f + drag * dt);
-				angularVelocity += m_torque / Math.Max(inertia, 1e-4f) * dt * Mathf.Rad2Deg;
-				if (angularDrag > 0) angularVelocity *= 1f / (1f + angularDrag * dt);
+				velocity += (Physics2D.gravity * gravityScale + m_force) * dt;
+				angularVelocity += m_torque / (1f / 6f) * dt * Mathf.Rad2Deg;
+				angularVelocity *= 1f / (1f + 0.05f * dt);
 			}
 			m_force = Vector2.zero; m_torque = 0f;
-			if (bodyType == RigidbodyType2D.Static) { velocity = Vector2.zero; angularVelocity = 0; }
 			if (m_movePosition != null) { position = m_movePosition.Value; m_movePosition = null; }
 			else if (velocity != Vector2.zero) position += velocity * dt;
-			if (freezeRotation) angularVelocity = 0;
 			if (angularVelocity != 0) transform.Rotate(0, 0, angularVelocity * dt, Space.World);
 		}
 	}
 
 	public class ConstantForce2D : Behaviour {
-		public Vector2 force { get; set; }
 		public Vector2 relativeForce { get; set; }
 		public float torque { get; set; }
 	}
@@ -138,7 +125,6 @@ namespace UnityEngine {
 
 	public class Collider2D : Behaviour {
 		public bool isTrigger { get; set; }
-		public Vector2 offset { get; set; }
 		public Rigidbody2D attachedRigidbody => m_gameObject?.GetComponentInParent<Rigidbody2D>();
 		internal virtual Shape2D WorldShape() => Shape2D.Box(transform.position, transform.position);
 		public Bounds bounds {
@@ -148,14 +134,13 @@ namespace UnityEngine {
 				return new Bounds(new Vector3(c.x, c.y, transform.position.z), new Vector3(size.x, size.y, 0f));
 			}
 		}
-		internal Vector2 Point(Vector2 local) => transform.TransformPoint(local + offset);
+		internal Vector2 Point(Vector2 local) => transform.TransformPoint(local);
 	}
 	public class BoxCollider2D : Collider2D {
 		public Vector2 size { get; set; } = Vector2.one;
-		public float edgeRadius { get; set; }
 		internal override Shape2D WorldShape() {
 			Vector2 h = size * 0.5f;
-			return Shape2D.Points(new[] { Point(new Vector2(-h.x, -h.y)), Point(new Vector2(h.x, -h.y)), Point(new Vector2(h.x, h.y)), Point(new Vector2(-h.x, h.y)) }, edgeRadius);
+			return Shape2D.Points(new[] { Point(new Vector2(-h.x, -h.y)), Point(new Vector2(h.x, -h.y)), Point(new Vector2(h.x, h.y)), Point(new Vector2(-h.x, h.y)) }, 0f);
 		}
 	}
 	public class CircleCollider2D : Collider2D {
@@ -167,15 +152,12 @@ namespace UnityEngine {
 	}
 	public class EdgeCollider2D : Collider2D {
 		public Vector2[] points { get; set; } = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
-		public float edgeRadius { get; set; }
-		internal override Shape2D WorldShape() => Shape2D.Points(Array.ConvertAll(points, p => Point(p)), edgeRadius);
+		internal override Shape2D WorldShape() => Shape2D.Points(Array.ConvertAll(points, p => Point(p)), 0f);
 	}
 
 	public static class Physics2D {
 		public const int AllLayers = -1;
-		public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
-		public static bool queriesHitTriggers { get; set; } = true;
-		public static bool queriesStartInColliders { get; set; } = true;
+		public static Vector2 gravity { get; } = new Vector2(0f, -9.81f);
 		static readonly HashSet<(int, int)> s_ignoredLayers = new HashSet<(int, int)>();
 		static HashSet<(Collider2D, Collider2D)> s_contacts = new HashSet<(Collider2D, Collider2D)>();
 
@@ -185,12 +167,11 @@ namespace UnityEngine {
 		}
 		public static bool GetIgnoreLayerCollision(int layer1, int layer2) => s_ignoredLayers.Contains((Math.Min(layer1, layer2), Math.Max(layer1, layer2)));
 
-		static List<(Collider2D c, Shape2D s)> Colliders(int layerMask, bool forQuery) {
+		static List<(Collider2D c, Shape2D s)> Colliders(int layerMask) {
 			var l = new List<(Collider2D, Shape2D)>();
 			foreach (Collider2D c in Engine.Live<Collider2D>()) {
 				if (!c.m_enabledState) continue;
 				if ((layerMask & (1 << c.gameObject.layer)) == 0) continue;
-				if (forQuery && c.isTrigger && !queriesHitTriggers) continue;
 				l.Add((c, c.WorldShape()));
 			}
 			return l;
@@ -199,8 +180,7 @@ namespace UnityEngine {
 		public static RaycastHit2D Linecast(Vector2 start, Vector2 end, int layerMask) {
 			var hit = new RaycastHit2D();
 			float best = float.MaxValue;
-			foreach (var (c, s) in Colliders(layerMask, true)) {
-				if (!queriesStartInColliders && s.Contains(start)) continue;
+			foreach (var (c, s) in Colliders(layerMask)) {
 				float t = s.SegmentEnter(start, end);
 				if (t < 0 || t >= best) continue;
 				best = t;
@@ -213,16 +193,16 @@ namespace UnityEngine {
 		public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) {
 			Shape2D q = Shape2D.Circle(point, radius);
 			var l = new List<Collider2D>();
-			foreach (var (c, s) in Colliders(layerMask, true)) if (s.Overlaps(q)) l.Add(c);
+			foreach (var (c, s) in Colliders(layerMask)) if (s.Overlaps(q)) l.Add(c);
 			return l.ToArray();
 		}
 
 		// One physics step: integrate bodies, then find overlapping pairs and send their messages.
 		internal static void Step(float dt) {
 			foreach (Rigidbody2D rb in Engine.Live<Rigidbody2D>())
-				if (rb.simulated && rb.gameObject.activeInHierarchy) rb.Integrate(dt);
+				if (rb.gameObject.activeInHierarchy) rb.Integrate(dt);
 
-			List<(Collider2D c, Shape2D s)> cols = Colliders(AllLayers, false);
+			List<(Collider2D c, Shape2D s)> cols = Colliders(AllLayers);
 			var rbs = new Rigidbody2D[cols.Count];
 			for (int i = 0; i < cols.Count; i++) rbs[i] = cols[i].c.attachedRigidbody;
 			var now = new HashSet<(Collider2D, Collider2D)>();
@@ -254,6 +234,6 @@ namespace UnityEngine {
 			Rigidbody2D rb = self.attachedRigidbody;
 			if (rb != null && rb.gameObject != self.gameObject) Engine.SendPhysics(rb.gameObject, message, arg);
 		}
-		internal static void Reset() { s_contacts.Clear(); s_ignoredLayers.Clear(); gravity = new Vector2(0f, -9.81f); }
+		internal static void Reset() { s_contacts.Clear(); s_ignoredLayers.Clear();  }
 	}
 }

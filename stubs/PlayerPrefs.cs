@@ -1,5 +1,5 @@
 // Stand-in for part of the Unity engine: PlayerPrefs, kept in Application.persistentDataPath/prefs.json as
-// {"key": {"int": 3}, "other": {"float": 0.5}, "name": {"string": "x"}}. Read on first use, written
+// {"key": {"int": 3}, "other": {"float": 0.5}}. Read on first use, written
 // (through a temporary file) on every Set/Delete; EngineHost.Reset() drops the cache.
 using System;
 using System.Collections.Generic;
@@ -24,7 +24,6 @@ namespace UnityEngine {
 							foreach (JsonProperty v in p.Value.EnumerateObject()) {
 								if (v.Name == "int") s_values[p.Name] = v.Value.GetInt32();
 								else if (v.Name == "float") s_values[p.Name] = v.Value.GetSingle();
-								else if (v.Name == "string") s_values[p.Name] = v.Value.GetString();
 							}
 						}
 					} catch (Exception e) { Debug.LogError("PlayerPrefs: cannot read " + file + ": " + e.Message); }
@@ -41,8 +40,7 @@ namespace UnityEngine {
 					w.WriteStartObject(kv.Key);
 					switch (kv.Value) {
 						case int i: w.WriteNumber("int", i); break;
-						case float f: w.WriteNumber("float", f); break;
-						default: w.WriteString("string", kv.Value as string ?? ""); break;
+						default: w.WriteNumber("float", (float)kv.Value); break;
 					}
 					w.WriteEndObject();
 				}

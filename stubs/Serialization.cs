@@ -14,12 +14,11 @@
 //
 // Resources: an asset is a JSON file Resources/<path>.json beside the game's assembly (AppContext.BaseDirectory):
 //   { "$type": "EnvironmentData", "mLevels": ["Data/Levels/1-1"], "mSpeed": 2.5, "mColor": {"r":1,"g":0,"b":0,"a":1},
-//     "mOffset": {"x":1,"y":2}, "mKind": "Shotgun", "mPrefab": "Prefabs/Bullet", "mItems": [ {...}, ... ],
+//     "mKind": "Shotgun", "mPrefab": "Prefabs/Bullet", "mItems": [ {...}, ... ],
 //     "mNode": { "$type": "SpawnWaveNode", ... } }
 // "$type" is the full type name (any loaded assembly): a ScriptableObject, or Sprite/AudioClip/Texture2D etc.
 // for a placeholder. Keys are field names (serialized fields, inherited ones too). Values: numbers, strings,
-// bools, enums (name or number), arrays (arrays/List<T>), objects for [Serializable] classes and for
-// Vector2/3/4 {"x","y","z","w"}, Color {"r","g","b","a"}, Quaternion {"x","y","z","w"}, Rect {"x","y","width","height"}.
+// bools, enums (by name), arrays (arrays/List<T>), objects for [Serializable] classes and Color {"r","g","b","a"}.
 // A field of a UnityEngine.Object type holds a resource path string (another asset, a host-registered prefab
 // for GameObject/Component fields, or a blank placeholder for Sprite/AudioClip/Texture2D/Material),
 // an inline object with its own "$type" (a new ScriptableObject; used for the node graph's nodes), or null.
@@ -288,13 +287,6 @@ namespace UnityEngine {
 					Object o = Load((path.Length > 0 ? path + "/" : "") + name, systemTypeInstance);
 					if (o != null) found[name] = o;
 				}
-			if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject) || typeof(Component).IsAssignableFrom(systemTypeInstance))
-				foreach (string p in Engine.s_prefabBuilders.Keys.ToArray()) {
-					int slash = p.LastIndexOf('/');
-					if ((slash < 0 ? "" : p.Substring(0, slash)) != path) continue;
-					Object o = Load(p, systemTypeInstance);
-					if (o != null && !found.ContainsKey(p.Substring(slash + 1))) found[p.Substring(slash + 1)] = o;
-				}
 			Array a = Array.CreateInstance(systemTypeInstance, found.Count);
 			int i = 0;
 			foreach (Object o in found.Values) a.SetValue(o, i++);
@@ -342,19 +334,11 @@ namespace UnityEngine {
 		static float F(JsonElement e, string k, float d = 0f) => e.TryGetProperty(k, out JsonElement v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : d;
 		static object Convert(JsonElement v, Type t) {
 			if (v.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
-			if (t == typeof(string)) return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
-			if (t == typeof(bool)) return v.ValueKind == JsonValueKind.True || (v.ValueKind == JsonValueKind.Number && v.GetDouble() != 0);
-			if (t.IsEnum) return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString(), true) : Enum.ToObject(t, v.GetInt64());
-			if (t.IsPrimitive || t == typeof(decimal)) {
-				double d = v.ValueKind == JsonValueKind.String ? double.Parse(v.GetString(), CultureInfo.InvariantCulture) : v.GetDouble();
-				return System.Convert.ChangeType(d, t, CultureInfo.InvariantCulture);
-			}
-			if (t == typeof(Vector2)) return v.ValueKind == JsonValueKind.Array ? new Vector2(Item(v, 0), Item(v, 1)) : new Vector2(F(v, "x"), F(v, "y"));
-			if (t == typeof(Vector3)) return v.ValueKind == JsonValueKind.Array ? new Vector3(Item(v, 0), Item(v, 1), Item(v, 2)) : new Vector3(F(v, "x"), F(v, "y"), F(v, "z"));
-			if (t == typeof(Vector4)) return new Vector4(F(v, "x"), F(v, "y"), F(v, "z"), F(v, "w"));
-			if (t == typeof(Quaternion)) return new Quaternion(F(v, "x"), F(v, "y"), F(v, "z"), F(v, "w", 1f));
-			if (t == typeof(Color)) return v.ValueKind == JsonValueKind.Array ? new Color(Item(v, 0), Item(v, 1), Item(v, 2), v.GetArrayLength() > 3 ? Item(v, 3) : 1f) : new Color(F(v, "r"), F(v, "g"), F(v, "b"), F(v, "a", 1f));
-			if (t == typeof(Rect)) return new Rect(F(v, "x"), F(v, "y"), F(v, "width"), F(v, "height"));
+			if (t == typeof(string)) return v.GetString();
+			if (t == typeof(bool)) return v.GetBoolean();
+			if (t.IsEnum) return Enum.Parse(t, v.GetString(), true);
+			if (t.IsPrimitive) return System.Convert.ChangeType(v.GetDouble(), t, CultureInfo.InvariantCulture);
+			if (t == typeof(Color)) return new Color(F(v, "r"), F(v, "g"), F(v, "b"), F(v, "a", 1f));
 			if (t.IsArray) {
 				Type et = t.GetElementType();
 				if (v.ValueKind != JsonValueKind.Array) return Array.CreateInstance(et, 0);
@@ -388,6 +372,5 @@ namespace UnityEngine {
 			}
 			throw new FormatException("cannot read " + v.ValueKind + " as " + t.Name);
 		}
-		static float Item(JsonElement a, int i) => a.GetArrayLength() > i ? a[i].GetSingle() : 0f;
 	}
 }
