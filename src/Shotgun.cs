@@ -130,12 +130,11 @@ public class Shotgun : MonoBehaviour, IUpgradable
         }
         else if(aUpgrade.UpgradeID == 2)
         {
-            // This scales the modifier itself, so a modifier that starts at zero stays zero.
-            mDamageModifer += mDamageModifer * 0.25f;
+            mDamageModifer += 0.25f;
         }
         else if(aUpgrade.UpgradeID == 3)
         {
-            mBulletSpeedModifier += mBulletSpeedModifier * 0.25f;
+            mBulletSpeedModifier += 0.25f;
         }
     }
 }
