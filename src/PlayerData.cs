@@ -71,15 +71,11 @@ public class PlayerData : Player
             return;
         }
 
-        // Every equip clears these bonuses before the new item is applied, whatever slot it fills.
-        PlayerData.CoinMagnet = 0f;
-        PlayerData.CooldownReduction = 0f;
-        PlayerCombat.ShieldLevel = 0f;
-
         // Each slot keeps one item, so equipping replaces whatever that type had before.
         switch (aItem.Data.Type)
         {
             case ItemType.Attachment:
+                PlayerData.CooldownReduction = 0f;
                 mCurrentItems[ItemType.Attachment] = aItem;
                 Player.Instance.PlayerCombat.SwapAttachment(aItem);
                 break;
@@ -88,6 +84,8 @@ public class PlayerData : Player
                 Player.Instance.PlayerCombat.SwapGun(aItem);
                 break;
             case ItemType.Perk:
+                PlayerData.CoinMagnet = 0f;
+                PlayerCombat.ShieldLevel = 0f;
                 mCurrentItems[ItemType.Perk] = aItem;
                 Player.Instance.PlayerCombat.SwapPerk(aItem);
                 break;
