@@ -33,6 +33,8 @@ public class HealthPack : MonoBehaviour
             {
                 Juice.Instance.Delay(i, delegate()
                 {
+                    if (Player.Instance.PlayerData.CurrentCargo == null)
+                        return;
                     Player.Instance.PlayerData.CurrentCargo.CurrentCargoRemaining += 5f;
                     Player.Instance.PlayerVisuals.HealthIncrease();
                     HUD.Instance.Cargo = Player.Instance.PlayerData.CurrentCargo.CurrentCargoRemaining;
