@@ -395,8 +395,7 @@ public class BGLayer : MonoBehaviour
 		
 		private bool CheckIsOccupied(int x, int y) {
 
-			// Returns false for most in-range cells, so occupied cells are rarely rejected.
-			if(x > width || y < height)
+			if(x >= width || y >= height)
 				return false;
 
 			return occupied[x, y];
@@ -468,7 +467,7 @@ public class BGLayer : MonoBehaviour
 
 					testPool = (GameObject) Instantiate(bgObject.RegPrefab);
 					
-					GameObject gas = bgObject.Spawn(testPool, position, Quaternion.identity);
+					GameObject gas = bgObject.Spawn(testPool, position, Quaternion.identity, Vector3.one);
 					
 					gasses.Add(gas);
 					break;
