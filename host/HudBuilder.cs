@@ -82,10 +82,33 @@ public static class HudBuilder {
 
 		Transform tSpawns = Path(t, "SpawnContainer");
 		Builder.Button(tSpawns, "Toggle", aHud.ToggleSpawnContainer, "SPAWNS");
-		Hidden(tSpawns, "Spawns");
+		Spawns(Hidden(tSpawns, "Spawns").transform);
 		Transform tQualities = Path(t, "QualityContainer");
 		Builder.Button(tQualities, "Toggle", aHud.ToggleQualityContainer, "QUALITY");
-		Hidden(tQualities, "Qualities");
+		Transform tQualityList = Hidden(tQualities, "Qualities").transform;
+		foreach (Quality tQuality in new[] { Quality.Low, Quality.Medium, Quality.High }) {
+			Builder.Button(tQualityList, tQuality.ToString(), () => GameManager.Instance.SetQuality((int)tQuality), tQuality.ToString().ToUpper());
+		}
+	}
+
+	/// <summary>
+	/// The HUDSpawner's buttons, one per enemy kind with spawn data (pirates and UFOs have none, so
+	/// their fields stay empty); each carries an idle TestSpawner that its tap spawns from.
+	/// </summary>
+	static void Spawns(Transform aSpawns) {
+		Builder.Add<HUDSpawner>(aSpawns.gameObject, "asteroidSpawnerSmall", SpawnButton(aSpawns, "AsteroidSmall", "Asteroid", "SMALL ASTEROID"),
+			"asteroidSpawnerMedium", SpawnButton(aSpawns, "AsteroidMedium", "Asteroid", "MEDIUM ASTEROID"),
+			"asteroidSpawnerLarge", SpawnButton(aSpawns, "AsteroidLarge", "Asteroid", "LARGE ASTEROID"),
+			"bikerSpawner", SpawnButton(aSpawns, "Biker", "Biker", "BIKER"), "clamSpawnwer", SpawnButton(aSpawns, "Clam", "Clam", "CLAM"),
+			"jetpackSpawner", SpawnButton(aSpawns, "Jetpack", "Jetpacker", "JETPACK"), "wormSpawner", SpawnButton(aSpawns, "Worm", "Worm", "WORM"));
+	}
+
+	static TestSpawner SpawnButton(Transform aSpawns, string aName, string aData, string aLabel) {
+		Button tButton = Builder.Button(aSpawns, aName, null, aLabel);
+		TestSpawner tSpawner = Builder.Add<TestSpawner>(tButton.gameObject,
+			"spawnItemData", Resources.Load<SpawnItemData>("Data/Spawns/SpawnItems/" + aData), "randomSpawnLocation", true);
+		tButton.onClick.AddPersistentListener(tSpawner.Spawn);
+		return tSpawner;
 	}
 
 	/// <summary>
@@ -125,7 +148,9 @@ public static class HudBuilder {
 		Builder.Slider(tSliders, "Music", aHud.SetMusicVol);
 		Builder.Slider(tSliders, "SFX", aHud.setSFXVol);
 		Builder.Slider(tSliders, "Parallax", aHud.setParallax);
-		Builder.Slider(tSliders, "Quality", aHud.setQuality, 2, true);
+		// Starts at the default quality 2, as the glow and background do, so a stored lower quality
+		// moves it when the HUD sets its sliders and reaches GameManager.SetQuality.
+		Builder.Set(Builder.Slider(tSliders, "Quality", aHud.setQuality, 2, true), "m_Value", 2f);
 		Builder.Toggle(tOptions, "Thumb", aHud.ToggleThumb);
 		Builder.Toggle(tOptions, "Health", aHud.ToggleHealth);
 		Builder.Button(tOptions, "Back", aHud.HideOptions, "BACK");
