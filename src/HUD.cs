@@ -2360,16 +2360,16 @@ public class HUD : MonoBehaviour {
     }
 
     /// <summary>
-    /// The completed level is the one being left. The level added to CompletedLevels is the next
-    /// one.
+    /// The completed level is the one being left; it is added to CompletedLevels, then the next
+    /// one becomes current.
     /// </summary>
     public void TestCompleteNextCargo() {
         LevelManager.Instance.CurrentLevel.BestStarRating = UnityEngine.Random.Range(1, 4);
       
         LevelManager.Instance.CurrentLevel.TimesCompleted++;
-        LevelManager.Instance.CurrentLevel = LevelManager.Instance.GetNextLevel();
         if (!Player.Instance.PlayerData.CompletedLevels.Contains(LevelManager.Instance.CurrentLevel.Data))
             Player.Instance.PlayerData.CompletedLevels.Add(LevelManager.Instance.CurrentLevel.Data);
+        LevelManager.Instance.CurrentLevel = LevelManager.Instance.GetNextLevel();
         SetCurrentCargoInspect(LevelManager.Instance.CurrentLevel);
         HUD.Instance.GameCompletion(Player.Instance.PlayerData.PercentComplete);
         Player.Instance.PlayerData.SaveGame();
