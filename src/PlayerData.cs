@@ -426,6 +426,7 @@ public class PlayerData : Player
                 }
 
                 Item item = Shop.Instance.LoadItemID(id);
+                item.UpgradesUnlocked.Clear();
 
                 if (equipped.Contains(id))
                 {
@@ -443,25 +444,9 @@ public class PlayerData : Player
 
             int currentEnv = Convert.ToInt32(mPlayerData["current_env"].data);
 
-            // The first environment is always open. Completing environment i opens i + 1, and only
-            // the first two can open a next one.
-            LevelManager.Instance.Environments[0].Unlocked = true;
-
-            for (int i = 0; i < mPlayerData["completed_env"].Length; ++i)
-            {
-                if ((bool)mPlayerData["completed_env"][i].data)
-                {
-                    LevelManager.Instance.Environments[i].Complete = true;
-
-                    if (i < 2)
-                    {
-                        LevelManager.Instance.Environments[i + 1].Unlocked = true;
-                    }
-                }
-            }
-
             LevelManager.Instance.ChangeEnvironment(LevelManager.Instance.Environments[currentEnv]);
 
+            Player.Instance.PlayerData.CompletedLevels.Clear();
             for (int i = 0; i < completedLevels.Length; ++i)
             {
                 int envIndex = Convert.ToInt32(completedLevels[i][0].data);
@@ -480,6 +465,21 @@ public class PlayerData : Player
                     
                     LevelManager.Instance.Environments[envIndex].Levels[j].Available = star > 0 ? true : false;
                     LevelManager.Instance.Environments[envIndex].Levels[j].BestStarRating = star;
+                }
+            }
+
+            // The first environment is always open. Completing environment i opens i + 1, and only
+            // the first two can open a next one. Set after the levels, whose TimesCompleted setter
+            // can complete and open environments from what was in memory.
+            LevelManager.Instance.Environments[0].Unlocked = true;
+
+            for (int i = 0; i < mPlayerData["completed_env"].Length; ++i)
+            {
+                LevelManager.Instance.Environments[i].Complete = (bool)mPlayerData["completed_env"][i].data;
+
+                if (i < 2)
+                {
+                    LevelManager.Instance.Environments[i + 1].Unlocked = LevelManager.Instance.Environments[i].Complete;
                 }
             }
 
