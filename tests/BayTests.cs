@@ -112,4 +112,23 @@ public class BayTests {
 		TestGame.Type("click HUD/InGamePanel/Button 1", "wait 0.5");
 		Assert.True(tCountdown.activeSelf);
 	}
+
+	[Fact]
+	public void TheDebugDrawerCompletesAndLoadsAndTheFlightPanelsSpawnAndSetQuality() {
+		OpenBay();
+		const string Tests = "HUD/BayPanel/Debug/Tests/Dropdown/";
+		TestGame.Type("click HUD/BayPanel/Debug/Arrow", "click HUD/BayPanel/Debug/Tests/Header", "wait 1");
+		for (int i = 0; i < 4; i++) {
+			TestGame.Type("click " + Tests + "CompleteNextCargo");
+		}
+		Assert.Equal(new[] { "1-1", "1-2", "1-3", "1-4" }, Player.Instance.PlayerData.CompletedLevels.Select(l => l.name));
+		TestGame.Type("click " + Tests + "Load", "wait 0.5");
+		Assert.Equal(4, Player.Instance.PlayerData.CompletedLevels.Count);
+
+		TestGame.Type("click HUD/BayPanel/Buttons/Cargo", "wait 1", "click HUD/BayPanel/Cargo Modal/Frame/Launch", "wait 5",
+			"click HUD/InGamePanel/SpawnContainer/Toggle", "click HUD/InGamePanel/QualityContainer/Toggle", "wait 0.5",
+			"click HUD/InGamePanel/SpawnContainer/Spawns/Worm", "click HUD/InGamePanel/QualityContainer/Qualities/Low", "wait 0.1");
+		Assert.Single(Object.FindObjectsOfType<Worm>());
+		Assert.Equal(0, PlayerPrefs.GetInt("quality"));
+	}
 }
