@@ -183,7 +183,14 @@ public static class Prefabs {
 			"mSecondaryShotgun", Gun("Spread"),
 			"mBikerGangMemberData", Resources.Load<SpawnItemData>("Data/Spawns/SpawnItems/Biker"),
 			"mShieldNode", P(Enemies + "ShieldNode")));
-		R(Enemies + "ClamBoss", () => Boss<ClamBoss>("ClamBoss", "Alien", "mSecondaryShotgun", Gun("Spread")));
+		// The clam's shell shield takes the first hits; when it breaks, Enemy hides the sprites' parent.
+		R(Enemies + "ClamBoss", () => {
+			GameObject o = Boss<ClamBoss>("ClamBoss", "Alien", "mSecondaryShotgun", Gun("Spread"), "mShieldStrength", 40f);
+			GameObject tShield = Child(o, "Shield");
+			Build.Set(o.GetComponent<ClamBoss>(), "mShields", new[] {
+				Child(tShield, "Top", 0, 1f).AddComponent<SpriteRenderer>(), Child(tShield, "Bottom", 0, -1f).AddComponent<SpriteRenderer>() });
+			return o;
+		});
 		R(Enemies + "JetpackBoss", () => Boss<JetpackBoss>("JetpackBoss", "Regular",
 			"jetpackPrefab", Resources.Load<SpawnItemData>("Data/Spawns/SpawnItems/Jetpacker"),
 			"mShieldObject", P(Enemies + "LaserShield")));

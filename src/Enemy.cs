@@ -612,9 +612,8 @@ public class Enemy : MonoBehaviour, IDamagable
 			aDamage = mShieldStrength < 0 ? aDamage -(Mathf.Abs(mShieldStrength)) : 0;
 		}
 
-		// The shield breaks only when it goes below zero; exactly 0 leaves it on but absorbing
-		// nothing.
-		if(mShieldStrength < 0 && mShieldsOn) {
+		// The shield breaks once it is drained to zero or below.
+		if(mShieldStrength <= 0 && mShieldsOn) {
 			mShieldsOn = false;
 			for(int i = 0; i < mShields.Length; i++) {
 				mShields[i].transform.parent.gameObject.SetActive(false);
