@@ -193,7 +193,7 @@ public static class Prefabs {
 		});
 		R(Enemies + "JetpackBoss", () => Boss<JetpackBoss>("JetpackBoss", "Regular",
 			"jetpackPrefab", Resources.Load<SpawnItemData>("Data/Spawns/SpawnItems/Jetpacker"),
-			"mShieldObject", P(Enemies + "LaserShield")));
+			"mShieldObject", P(Enemies + "LaserShield"), "mLaserObjects", new[] { P(Enemies + "JetpackLaser") }));
 		R(Enemies + "RustyHubble", RustyHubble);
 		RegisterEnemyParts();
 	}
@@ -349,8 +349,9 @@ public static class Prefabs {
 			Build.Add<ShieldNode>(o, "mainRend", tMain, "glowRend", tGlow, "edge", tEdge, "mDeathExplosion", P(Explosion));
 			return o;
 		});
-		// The jetpack boss's laser wall: segments between child nodes that stop player bullets. It
-		// sweeps right off the screen and is then removed.
+		// The jetpack boss's laser wall: segments between child nodes that stop player bullets and,
+		// on the ShieldLine layer, cut its lasers short. It sweeps right off the screen and is then
+		// removed.
 		R(Enemies + "LaserShield", () => {
 			GameObject o = Build.Obj("LaserShield");
 			Build.Add<AutoDestroy>(o, "TimeToLive", 16f);
@@ -358,6 +359,7 @@ public static class Prefabs {
 			Body(o, true);
 			for (int i = 0; i < 3; i++) {
 				GameObject tNode = Child(o, "Node" + i, 0, 3f - 3f * i);
+				tNode.layer = LayerMask.NameToLayer("ShieldLine");
 				tNode.AddComponent<LineRenderer>().SetVertexCount(2);
 				Trigger<EdgeCollider2D>(tNode);
 				tNode.AddComponent<LaserShield>();
@@ -380,19 +382,26 @@ public static class Prefabs {
 			Build.Add<RustyMine>(o, "mDeathExplosion", P(Explosion));
 			return o;
 		});
-		// A vertical beam from Origin down to Receiver; its particles and box follow the beam.
-		R(Enemies + "RustyLaser", () => {
-			GameObject o = Build.Obj("RustyLaser");
-			Body(o, true);
-			o.AddComponent<Animator>();
-			Child(o, "Beam").AddComponent<ParticleSystem>();
-			Trigger<BoxCollider2D>(Child(o, "Collider")).size = new Vector2(0.3f, 1f);
-			Build.Add<SateliteLaserBeam>(o,
-				"mOrigin", Child(o, "Origin", 0, 5f).transform, "mReceiver", Child(o, "Receiver", 0, -5f).transform,
-				"mLaserStart", Child(o, "LaserStart", 0, 5f).transform, "mLaserEnd", Child(o, "LaserEnd", 0, -5f).transform,
-				"mDamageToPlayer", 10);
-			return o;
-		});
+		// Rusty's vertical beam from Origin down to Receiver, and the jetpack boss's, which flies to
+		// its start and drifts left: a level beam across the screen, cut where a shield line stands.
+		R(Enemies + "RustyLaser", () => Laser("RustyLaser", true, new Vector2(0, 5f), new Vector2(0, -5f)));
+		R(Enemies + "JetpackLaser", () => Laser("JetpackLaser", false, Vector2.zero, new Vector2(-20f, 0)));
+	}
+
+	/// <summary>
+	/// A beam from aOrigin to aReceiver; its particles and box follow the beam.
+	/// </summary>
+	static GameObject Laser(string aName, bool aRusty, Vector2 aOrigin, Vector2 aReceiver) {
+		GameObject o = Build.Obj(aName);
+		Body(o, true);
+		o.AddComponent<Animator>();
+		Child(o, "Beam").AddComponent<ParticleSystem>();
+		Trigger<BoxCollider2D>(Child(o, "Collider")).size = new Vector2(0.3f, 1f);
+		Build.Add<SateliteLaserBeam>(o,
+			"mOrigin", Child(o, "Origin", aOrigin.x, aOrigin.y).transform, "mReceiver", Child(o, "Receiver", aReceiver.x, aReceiver.y).transform,
+			"mLaserStart", Child(o, "LaserStart", aOrigin.x, aOrigin.y).transform, "mLaserEnd", Child(o, "LaserEnd", aReceiver.x, aReceiver.y).transform,
+			"mDamageToPlayer", 10, "mIsRusty", aRusty);
+		return o;
 	}
 
 	// ---- items: guns, attachments, perks, trucks, powerups ----
