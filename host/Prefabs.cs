@@ -287,6 +287,17 @@ public static class Prefabs {
 		Build.Set(tRusty, "mFlipParts", new[] { tFender.transform, tHeadlight.transform });
 		Build.Set(tRusty, "RustyIcon", Resources.Load<Sprite>("Sprites/Avatars/Rusty"));
 		Build.Set(tRusty, "mVertLaser", P(Enemies + "RustyLaser"));
+		// The turret on the body (RustyTurret finds Rusty two levels up) aims at the player; after
+		// eight shots it spins in a super fire.
+		GameObject tTurret = Child(tBody.gameObject, "Turret", 0, 1.2f);
+		tTurret.AddComponent<Animator>();
+		GameObject tRotate = Child(tTurret, "Rotate");
+		Build.Add<RustyTurret>(tTurret,
+			"mRotatePiece", tRotate,
+			"bulletSpawnPos", Child(tRotate, "BulletSpawn", 0.5f, 0).transform,
+			"mMuzzleFlare", P("Prefabs/Effects/MuzzleFlash"),
+			"mBulletPrefab", P(Bullets + "TurretBullet"),
+			"mTurnSpeed", 0.2f, "mFireRate", 1f, "mAccuracy", 0.25f);
 
 		GameObject tMines = Child(o, "MineLauncher", 0, 1.5f);
 		Child(Child(tMines, "_Rusty_MineLauncher_Top"), "Just_The_Tip", 0, 0.5f);
