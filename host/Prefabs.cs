@@ -152,9 +152,10 @@ public static class Prefabs {
 			o.AddComponent<Animator>().AddClipEvent("EnemyShoot", 0.5f, "ShootClam");
 			return o;
 		});
-		// The worm's four entry animations ("1".."4") each end in Fire.
+		// The worm's four entry animations ("1".."4") each end in Fire, its only shots: a burst of
+		// five 0.1 s apart, which its gun lets through.
 		R(Enemies + "Worm", () => {
-			GameObject o = Combat<Worm>("Worm", 10, 1.5f, MovementType.Linear, "Alien");
+			GameObject o = Combat<Worm>("Worm", 10, 1.5f, MovementType.Linear, "Worm", "mShootingActive", false);
 			Animator tAnim = o.AddComponent<Animator>();
 			for (int i = 1; i <= 4; i++) {
 				tAnim.AddClipEvent(i.ToString(), 1.5f, "Fire");
