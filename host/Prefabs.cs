@@ -152,9 +152,10 @@ public static class Prefabs {
 			o.AddComponent<Animator>().AddClipEvent("EnemyShoot", 0.5f, "ShootClam");
 			return o;
 		});
-		// The worm's four entry animations ("1".."4") each end in Fire.
+		// The worm's four entry animations ("1".."4") each end in Fire, its only shots: a burst of
+		// five 0.1 s apart, which its gun lets through.
 		R(Enemies + "Worm", () => {
-			GameObject o = Combat<Worm>("Worm", 10, 1.5f, MovementType.Linear, "Alien");
+			GameObject o = Combat<Worm>("Worm", 10, 1.5f, MovementType.Linear, "Worm", "mShootingActive", false);
 			Animator tAnim = o.AddComponent<Animator>();
 			for (int i = 1; i <= 4; i++) {
 				tAnim.AddClipEvent(i.ToString(), 1.5f, "Fire");
@@ -183,10 +184,17 @@ public static class Prefabs {
 			"mSecondaryShotgun", Gun("Spread"),
 			"mBikerGangMemberData", Resources.Load<SpawnItemData>("Data/Spawns/SpawnItems/Biker"),
 			"mShieldNode", P(Enemies + "ShieldNode")));
-		R(Enemies + "ClamBoss", () => Boss<ClamBoss>("ClamBoss", "Alien", "mSecondaryShotgun", Gun("Spread")));
+		// The clam's shell shield takes the first hits; when it breaks, Enemy hides the sprites' parent.
+		R(Enemies + "ClamBoss", () => {
+			GameObject o = Boss<ClamBoss>("ClamBoss", "Alien", "mSecondaryShotgun", Gun("Spread"), "mShieldStrength", 40f);
+			GameObject tShield = Child(o, "Shield");
+			Build.Set(o.GetComponent<ClamBoss>(), "mShields", new[] {
+				Child(tShield, "Top", 0, 1f).AddComponent<SpriteRenderer>(), Child(tShield, "Bottom", 0, -1f).AddComponent<SpriteRenderer>() });
+			return o;
+		});
 		R(Enemies + "JetpackBoss", () => Boss<JetpackBoss>("JetpackBoss", "Regular",
 			"jetpackPrefab", Resources.Load<SpawnItemData>("Data/Spawns/SpawnItems/Jetpacker"),
-			"mShieldObject", P(Enemies + "LaserShield")));
+			"mShieldObject", P(Enemies + "LaserShield"), "mLaserObjects", new[] { P(Enemies + "JetpackLaser") }));
 		R(Enemies + "RustyHubble", RustyHubble);
 		RegisterEnemyParts();
 	}
@@ -280,6 +288,17 @@ public static class Prefabs {
 		Build.Set(tRusty, "mFlipParts", new[] { tFender.transform, tHeadlight.transform });
 		Build.Set(tRusty, "RustyIcon", Resources.Load<Sprite>("Sprites/Avatars/Rusty"));
 		Build.Set(tRusty, "mVertLaser", P(Enemies + "RustyLaser"));
+		// The turret on the body (RustyTurret finds Rusty two levels up) aims at the player; after
+		// eight shots it spins in a super fire.
+		GameObject tTurret = Child(tBody.gameObject, "Turret", 0, 1.2f);
+		tTurret.AddComponent<Animator>();
+		GameObject tRotate = Child(tTurret, "Rotate");
+		Build.Add<RustyTurret>(tTurret,
+			"mRotatePiece", tRotate,
+			"bulletSpawnPos", Child(tRotate, "BulletSpawn", 0.5f, 0).transform,
+			"mMuzzleFlare", P("Prefabs/Effects/MuzzleFlash"),
+			"mBulletPrefab", P(Bullets + "TurretBullet"),
+			"mTurnSpeed", 0.2f, "mFireRate", 1f, "mAccuracy", 0.25f);
 
 		GameObject tMines = Child(o, "MineLauncher", 0, 1.5f);
 		Child(Child(tMines, "_Rusty_MineLauncher_Top"), "Just_The_Tip", 0, 0.5f);
@@ -342,8 +361,9 @@ public static class Prefabs {
 			Build.Add<ShieldNode>(o, "mainRend", tMain, "glowRend", tGlow, "edge", tEdge, "mDeathExplosion", P(Explosion));
 			return o;
 		});
-		// The jetpack boss's laser wall: segments between child nodes that stop player bullets. It
-		// sweeps right off the screen and is then removed.
+		// The jetpack boss's laser wall: segments between child nodes that stop player bullets and,
+		// on the ShieldLine layer, cut its lasers short. It sweeps right off the screen and is then
+		// removed.
 		R(Enemies + "LaserShield", () => {
 			GameObject o = Build.Obj("LaserShield");
 			Build.Add<AutoDestroy>(o, "TimeToLive", 16f);
@@ -351,6 +371,7 @@ public static class Prefabs {
 			Body(o, true);
 			for (int i = 0; i < 3; i++) {
 				GameObject tNode = Child(o, "Node" + i, 0, 3f - 3f * i);
+				tNode.layer = LayerMask.NameToLayer("ShieldLine");
 				tNode.AddComponent<LineRenderer>().SetVertexCount(2);
 				Trigger<EdgeCollider2D>(tNode);
 				tNode.AddComponent<LaserShield>();
@@ -373,19 +394,26 @@ public static class Prefabs {
 			Build.Add<RustyMine>(o, "mDeathExplosion", P(Explosion));
 			return o;
 		});
-		// A vertical beam from Origin down to Receiver; its particles and box follow the beam.
-		R(Enemies + "RustyLaser", () => {
-			GameObject o = Build.Obj("RustyLaser");
-			Body(o, true);
-			o.AddComponent<Animator>();
-			Child(o, "Beam").AddComponent<ParticleSystem>();
-			Trigger<BoxCollider2D>(Child(o, "Collider")).size = new Vector2(0.3f, 1f);
-			Build.Add<SateliteLaserBeam>(o,
-				"mOrigin", Child(o, "Origin", 0, 5f).transform, "mReceiver", Child(o, "Receiver", 0, -5f).transform,
-				"mLaserStart", Child(o, "LaserStart", 0, 5f).transform, "mLaserEnd", Child(o, "LaserEnd", 0, -5f).transform,
-				"mDamageToPlayer", 10);
-			return o;
-		});
+		// Rusty's vertical beam from Origin down to Receiver, and the jetpack boss's, which flies to
+		// its start and drifts left: a level beam across the screen, cut where a shield line stands.
+		R(Enemies + "RustyLaser", () => Laser("RustyLaser", true, new Vector2(0, 5f), new Vector2(0, -5f)));
+		R(Enemies + "JetpackLaser", () => Laser("JetpackLaser", false, Vector2.zero, new Vector2(-20f, 0)));
+	}
+
+	/// <summary>
+	/// A beam from aOrigin to aReceiver; its particles and box follow the beam.
+	/// </summary>
+	static GameObject Laser(string aName, bool aRusty, Vector2 aOrigin, Vector2 aReceiver) {
+		GameObject o = Build.Obj(aName);
+		Body(o, true);
+		o.AddComponent<Animator>();
+		Child(o, "Beam").AddComponent<ParticleSystem>();
+		Trigger<BoxCollider2D>(Child(o, "Collider")).size = new Vector2(0.3f, 1f);
+		Build.Add<SateliteLaserBeam>(o,
+			"mOrigin", Child(o, "Origin", aOrigin.x, aOrigin.y).transform, "mReceiver", Child(o, "Receiver", aReceiver.x, aReceiver.y).transform,
+			"mLaserStart", Child(o, "LaserStart", aOrigin.x, aOrigin.y).transform, "mLaserEnd", Child(o, "LaserEnd", aReceiver.x, aReceiver.y).transform,
+			"mDamageToPlayer", 10, "mIsRusty", aRusty);
+		return o;
 	}
 
 	// ---- items: guns, attachments, perks, trucks, powerups ----
