@@ -47,6 +47,8 @@ namespace UnityEngine {
 		public void AddTorque(float torque, ForceMode2D mode) { m_torque += torque; }
 		public void MovePosition(Vector2 position) => m_movePosition = position;
 
+		const float UnitInertia = 1f / 6f; // a unit mass's
+
 		internal void Integrate(float dt) {
 			if (!isKinematic) {
 				foreach (ConstantForce2D cf in gameObject.GetComponents<ConstantForce2D>()) {
@@ -55,7 +57,7 @@ namespace UnityEngine {
 					m_torque += cf.torque;
 				}
 				velocity += (Physics2D.gravity * gravityScale + m_force) * dt;
-				angularVelocity += m_torque / (1f / 6f) * dt * Mathf.Rad2Deg;
+				angularVelocity += m_torque / UnitInertia * dt * Mathf.Rad2Deg;
 				angularVelocity *= 1f / (1f + 0.05f * dt);
 			}
 			m_force = Vector2.zero; m_torque = 0f;
@@ -81,11 +83,11 @@ namespace UnityEngine {
 		public bool circle;
 		public static Shape2D Box(Vector2 min, Vector2 max) => new Shape2D { min = min, max = max, center = (min + max) * 0.5f };
 		public static Shape2D Circle(Vector2 c, float r) => new Shape2D { min = c - new Vector2(r, r), max = c + new Vector2(r, r), center = c, radius = r, circle = true };
-		public static Shape2D Points(IList<Vector2> pts, float pad) {
+		public static Shape2D Points(IList<Vector2> pts) {
 			if (pts.Count == 0) return Box(Vector2.zero, Vector2.zero);
 			Vector2 lo = pts[0], hi = pts[0];
 			foreach (Vector2 p in pts) { lo = new Vector2(Math.Min(lo.x, p.x), Math.Min(lo.y, p.y)); hi = new Vector2(Math.Max(hi.x, p.x), Math.Max(hi.y, p.y)); }
-			return Box(lo - new Vector2(pad, pad), hi + new Vector2(pad, pad));
+			return Box(lo, hi);
 		}
 		public bool Overlaps(Shape2D o) {
 			if (circle && o.circle) return (center - o.center).sqrMagnitude <= (radius + o.radius) * (radius + o.radius);
@@ -140,7 +142,7 @@ namespace UnityEngine {
 		public Vector2 size { get; set; } = Vector2.one;
 		internal override Shape2D WorldShape() {
 			Vector2 h = size * 0.5f;
-			return Shape2D.Points(new[] { Point(new Vector2(-h.x, -h.y)), Point(new Vector2(h.x, -h.y)), Point(new Vector2(h.x, h.y)), Point(new Vector2(-h.x, h.y)) }, 0f);
+			return Shape2D.Points(new[] { Point(new Vector2(-h.x, -h.y)), Point(new Vector2(h.x, -h.y)), Point(new Vector2(h.x, h.y)), Point(new Vector2(-h.x, h.y)) });
 		}
 	}
 	public class CircleCollider2D : Collider2D {
@@ -152,7 +154,7 @@ namespace UnityEngine {
 	}
 	public class EdgeCollider2D : Collider2D {
 		public Vector2[] points { get; set; } = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
-		internal override Shape2D WorldShape() => Shape2D.Points(Array.ConvertAll(points, p => Point(p)), 0f);
+		internal override Shape2D WorldShape() => Shape2D.Points(Array.ConvertAll(points, p => Point(p)));
 	}
 
 	public static class Physics2D {
@@ -234,6 +236,6 @@ namespace UnityEngine {
 			Rigidbody2D rb = self.attachedRigidbody;
 			if (rb != null && rb.gameObject != self.gameObject) Engine.SendPhysics(rb.gameObject, message, arg);
 		}
-		internal static void Reset() { s_contacts.Clear(); s_ignoredLayers.Clear();  }
+		internal static void Reset() { s_contacts.Clear(); s_ignoredLayers.Clear(); }
 	}
 }
