@@ -609,7 +609,7 @@ public class Enemy : MonoBehaviour, IDamagable
 			mShieldStrength -= aDamage;
 			// Damage first drains the shield and only the overflow reaches health. With a shield
 			// of 3 and 5 damage, the shield drops to -2 and 2 damage goes through.
-			aDamage = mShieldStrength < 0 ? aDamage -(Mathf.Abs(mShieldStrength)) : 0;
+			aDamage = mShieldStrength < 0 ? Mathf.Abs(mShieldStrength) : 0;
 		}
 
 		// The shield breaks once it is drained to zero or below.
