@@ -218,7 +218,7 @@ public class PlayerCombat : Player, IDamagable {
 			
 			// Shake strength is damage/10 capped at 1, and duration is damage/50; 20 damage gives
 			// 1 and 0.4 s.
-			HUD.Instance.Shake(Mathf.Clamp(((float)aAmount)/10, 0, 1), ((float)aAmount)/50);
+			HUD.Instance.Shake(((float)aAmount)/50, Mathf.Clamp(((float)aAmount)/10, 0, 1));
 			if (PlayerData.CurrentCargo.CurrentCargoRemaining <= 0)
 			{
 				Fail();
