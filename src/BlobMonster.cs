@@ -30,7 +30,7 @@ public class BlobMonster : Enemy
                     }, gameObject);
             }
 
-            Juice.Instance.Delay(mBlobsToSpawn + 1, () =>
+            Juice.Instance.Delay(mBlobsToSpawn, () =>
                 {
                     Die(false);
                 }, gameObject);
