@@ -69,10 +69,10 @@ public static class Ferr_JSON {
 			if (aText[i] == '\"') {
 				inquote = !inquote;
 			}
-			if (aText[i] == '{' || aText[i] == '[') {
+			if (!inquote && (aText[i] == '{' || aText[i] == '[')) {
 				depth++;
 			}
-			if (aText[i] == '}' || aText[i] == ']') {
+			if (!inquote && (aText[i] == '}' || aText[i] == ']')) {
 				depth--;
 			}
 			// Depth is updated before this check, so a delimiter directly after a closing bracket

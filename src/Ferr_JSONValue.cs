@@ -172,8 +172,8 @@ public class Ferr_JSONValue {
 		throw new Exception("Bad JSON Value: " + aText);
 	}
 	
-	// Quotes and brackets inside strings are written as \u escapes, since Ferr_JSON._Split counts
-	// them even inside quotes (and toggles on \" too).
+	// Quotes and brackets inside strings are written as \u escapes, since Ferr_JSON._Split toggles
+	// on \" too.
 	static string Quote(string aText) {
 		StringBuilder sb = new StringBuilder("\"");
 		for (int i = 0; i < aText.Length; i++) {

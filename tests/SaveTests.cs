@@ -9,6 +9,7 @@ public class SaveTests {
 		Assert.Equal(new[] { "a", "[b,c]", "d" }, Ferr_JSON._Split("a,[b,c],d", ',', true));
 		Assert.Equal(new[] { "a", "[b", "c]", "d" }, Ferr_JSON._Split("a,[b,c],d", ','));
 		Assert.Equal(new[] { "\"a\"", "{\"b\":1}" }, Ferr_JSON._Split("\"a\":{\"b\":1}", ':', true));
+		Assert.Equal(803, Ferr_JSON.Parse("{\"note\":\"[slot 2\",\"money\":803}")["money"].data);
 	}
 
 	[Fact]
