@@ -44,8 +44,8 @@ public static class Ferr_JSON {
 				val[fields[i].Name] = (string)value;
 			} else if (value is bool) {
 				val[fields[i].Name] = (bool)value;
-			} else { // If it's not a bool or number or string, just use its string form.
-				val[fields[i].Name] = value.ToString();
+			} else { // If it's not a bool or number or string, just use its string form; null stays null.
+				val[fields[i].Name] = value == null ? null : value.ToString();
 			}
 		}
 		return val;

@@ -13,6 +13,11 @@ public class SaveTests {
 	}
 
 	[Fact]
+	public void MakeShallowWritesANullFieldAsNull() {
+		Assert.Equal("{\"name\":\"a\",\"val\":null}", Ferr_JSON.MakeShallow(new Ferr_JSONObject("a", null)).ToString());
+	}
+
+	[Fact]
 	public void DatabaseLoadsACutFileAsNull() {
 		TestGame.NewData();
 		using (BinaryWriter tWriter = new BinaryWriter(File.Create(Path.Combine(Application.persistentDataPath, "SettingsData.dat")))) {
