@@ -1125,8 +1125,9 @@ public class HUD : MonoBehaviour {
             OpenBayModalHUD(0);
             SetupBayCargoData();
             // If the next level is the same as the one just finished on its first completion, that
-            // list is done. Nate then walks the player through the map to the next area.
-            if (aSuccess && newLevel == currentLevel && currentLevel.TimesCompleted == 1) {
+            // list is done. Nate then walks the player through the map: to the next area after
+            // environment 1, on to Rusty after environment 2.
+            if (aSuccess && newLevel == currentLevel && LevelManager.Instance.CurrentEnvironment.Data.name == "1" && currentLevel.TimesCompleted == 1) {
                 Instance.ShowInGameDialog("Nate", "Looks like it's time to move on to the next area.", delegate {
                     mCripplingOverlay.gameObject.SetActive(true);
                     Instance.HighlightMapOverlay(delegate {
