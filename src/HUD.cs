@@ -822,7 +822,7 @@ public class HUD : MonoBehaviour {
                 mInGameIntroBlock.alpha = 1f;
                 Juice.Instance.Delay(0.25f, delegate {
                     Juice.Instance.FadeGroup(mInGameIntroBlock, 0.25f, 0f, true, delegate {
-                        if (curText == 0) {
+                        if (curText == 1) {
                             mInGameIntroBlock.gameObject.SetActive(false);
                         }
                     });
