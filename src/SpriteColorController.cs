@@ -59,9 +59,9 @@ public class SpriteColorController : MonoBehaviour {
 	{
 		if(mHasParticleRenderer) {
 			float tempKillDuration = 0.0f;
-			// Skips the last particle system; the kill time is the longest remaining duration plus
-			// the buffer, overriding the serialized value when particles are used.
-			for(int ii = 0; ii < mParticleSystems.Length -1; ii++)
+			// The kill time is the longest particle system's duration plus the buffer, overriding
+			// the serialized value when particles are used.
+			for(int ii = 0; ii < mParticleSystems.Length; ii++)
 			{
 				if(tempKillDuration < mParticleSystems[ii].duration)
 				{
