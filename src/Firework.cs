@@ -15,6 +15,7 @@ public class Firework : MonoBehaviour
 
     PVAudioSource mPVAudio;
     float mTrailDuration, mExplosionTimer;
+    bool mExploded;
 
 	// Use this for initialization
 	void Start () 
@@ -57,9 +58,11 @@ public class Firework : MonoBehaviour
 
     void TriggerExplosion()
     {
-        // The stopped check keeps the frame-by-frame calls from restarting a running explosion.
-        if(mExplosion.isStopped)
+        // The explosion plays once: the frame-by-frame calls neither restart a running one nor
+        // replay a finished one.
+        if(!mExploded && mExplosion.isStopped)
         {
+            mExploded = true;
             mPVAudio.AudioSource.PlayOneShot(mExplode);
             mExplosion.Play();
         }
