@@ -50,6 +50,8 @@ public class HUDUseItem : MonoBehaviour
 				mLED.color = Color.green;
 				mLEDGroup.alpha = 1f;
 				mOnCooldown = false;
+				mFirstCooldown = false;
+				mCountdown.gameObject.SetActive(false);
 				// Far in the past so no stale countdown carries over to a newly assigned item.
 				mLastActivationTime = -9999;
 			}
