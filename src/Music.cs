@@ -72,10 +72,9 @@ public class Music : MonoBehaviour {
 		mVolume = mSource.volume = PlayerPrefs.GetFloat("music_volume") * mVolumeMix;
 
 		if (aArea == MusicAreas.InGame) {
-			// In-game music fades in from silence over one second. The mix factor is applied a
-			// second time in the fade target, so it ends at volume × mix².
+			// In-game music fades in from silence over one second, to the mixed volume.
 			mSource.volume = 0;
-			Juice.Instance.FadeVolume(mSource, 1f, mVolume * mVolumeMix);
+			Juice.Instance.FadeVolume(mSource, 1f, mVolume);
 		}
 
 		mSource.Play();
