@@ -33,8 +33,10 @@ public class SpeechBubble : MonoBehaviour
 
     public void Despawn()
     {
-        Juice.Instance.Scale(transform.GetChild(0), Vector3.zero, time, curve);
-        // The object is hidden at once, so the shrink tween is not visible.
-        gameObject.SetActive(false);
+        // Shrinks back to zero (Scale adds to the scale), then hides the object.
+        Juice.Instance.Scale(transform.GetChild(0), Vector3.one * -1f, time, curve, delegate
+        {
+            gameObject.SetActive(false);
+        });
     }
 }
