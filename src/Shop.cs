@@ -372,6 +372,7 @@ public class Shop : MonoBehaviour
                 Player.Instance.PlayerData.Money -= aItem.Data.Cost;
                 Player.Instance.PlayerData.Inventory[aItem.Data.Type].Add(aItem);
                 Player.Instance.PlayerData.EquipItem(aItem);
+                return aItem;
             }
             else
             {
@@ -383,8 +384,7 @@ public class Shop : MonoBehaviour
             Debug.LogError("Can't buy this item, it doesn't exist!");
         }
 
-        // Returns null whether or not the purchase happened, so callers cannot use the result to
-        // tell if it succeeded.
+        // Null when nothing was bought.
         return null;
     }
 
