@@ -291,8 +291,7 @@ public class Shop : MonoBehaviour
         {
             if (mItems[ItemType.Shotgun][i].Data.ItemID == aItemID)
             {
-                // Only shotguns are checked for duplicates. The other categories below append the
-                // item again if it is loaded twice.
+                // Each category is checked for duplicates, so an item loaded twice is owned once.
                 if (!Player.Instance.PlayerData.Inventory[mItems[ItemType.Shotgun][i].Data.Type].Contains(mItems[ItemType.Shotgun][i]))
                 {
                     Player.Instance.PlayerData.Inventory[ItemType.Shotgun].Add(mItems[ItemType.Shotgun][i]);
@@ -308,7 +307,10 @@ public class Shop : MonoBehaviour
         {
             if (mItems[ItemType.Attachment][i].Data.ItemID == aItemID)
             {
-                Player.Instance.PlayerData.Inventory[ItemType.Attachment].Add(mItems[ItemType.Attachment][i]);
+                if (!Player.Instance.PlayerData.Inventory[ItemType.Attachment].Contains(mItems[ItemType.Attachment][i]))
+                {
+                    Player.Instance.PlayerData.Inventory[ItemType.Attachment].Add(mItems[ItemType.Attachment][i]);
+                }
                 return mItems[ItemType.Attachment][i];
             }
         }
@@ -316,7 +318,10 @@ public class Shop : MonoBehaviour
         {
             if (mItems[ItemType.Perk][i].Data.ItemID == aItemID)
             {
-                Player.Instance.PlayerData.Inventory[ItemType.Perk].Add(mItems[ItemType.Perk][i]);
+                if (!Player.Instance.PlayerData.Inventory[ItemType.Perk].Contains(mItems[ItemType.Perk][i]))
+                {
+                    Player.Instance.PlayerData.Inventory[ItemType.Perk].Add(mItems[ItemType.Perk][i]);
+                }
                 return mItems[ItemType.Perk][i];
             }
         }
@@ -324,7 +329,10 @@ public class Shop : MonoBehaviour
         {
             if (mItems[ItemType.Truck][i].Data.ItemID == aItemID)
             {
-                Player.Instance.PlayerData.Inventory[ItemType.Truck].Add(mItems[ItemType.Truck][i]);
+                if (!Player.Instance.PlayerData.Inventory[ItemType.Truck].Contains(mItems[ItemType.Truck][i]))
+                {
+                    Player.Instance.PlayerData.Inventory[ItemType.Truck].Add(mItems[ItemType.Truck][i]);
+                }
                 return mItems[ItemType.Truck][i];
             }
         }
