@@ -243,9 +243,8 @@ public class Level
             // Update our progress bar thingy
             HUD.Instance.Progress = tNextProgress;
 
-            // Stops spawning once progress passes 0.95, so the final nodes of long patterns may
-            // never spawn.
-            if (tProgress > 0.95f) { return; } // don't go past the end :(
+            // Stops spawning once every node has been used.
+            if (tProgress >= 1) { return; } // don't go past the end :(
 
             // Get our spawn items and their positions
             List<SpawnItem> tSpawnItems = new List<SpawnItem>();
