@@ -281,7 +281,7 @@ public class ObjectManager : MonoBehaviour
 
     public void DeregisterAndDestroyAll()
     {
-        for (int i = 0; i < mSpawnedItems.Count; ++i)
+        for (int i = mSpawnedItems.Count - 1; i >= 0; --i)
         {
             Destroy(mSpawnedItems[i]);
             DeregisterSpawnItem(mSpawnedItems[i]);
