@@ -38,9 +38,7 @@ public class RustyCannon : MonoBehaviour {
             {
                 mAnim.SetTrigger("Fire");
                 GameObject newBullet2 = ObjectManager.Instantiate(mSecondCannonBullet, mSecondShootPos.position, Quaternion.identity);
-                // The first bullet is fired again toward the player's new position, along with the
-                // second bullet.
-                newBullet.GetComponent<Bullet>().OnFire(Player.Instance.transform.position, Faction.Enemies);
+                // The second bullet aims at the player's new position; the first keeps its course.
                 newBullet2.GetComponent<Bullet>().OnFire(Player.Instance.transform.position, Faction.Enemies);
             }
 
