@@ -582,7 +582,11 @@ public class RustyHubble : BossEnemy {
 
         Juice.Instance.Delay(5, () =>
         {
-            StopTheDrills();
+            // A boss that died meanwhile stopped its drills in Die, for good.
+            if (Active)
+            {
+                StopTheDrills();
+            }
         });
     }
 
