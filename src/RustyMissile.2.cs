@@ -30,11 +30,15 @@ public partial class RustyMissile
     protected override void OnRestart()
     {
         mFollow = true;
+        // The timers below act only on the life that set them: a missile recycled and respawned
+        // meanwhile has a later start time.
+        float tStart = startTime = Time.time;
         // Homing lasts only 1.5 seconds; after that the missile keeps flying along its last
         // heading.
         Juice.Instance.Delay(1.5f, delegate()
         {
-            mFollow = false;
+            if (startTime == tStart)
+                mFollow = false;
         }, gameObject);
         rBody.velocity = Vector2.zero;
         rBody.angularVelocity = 0f;
@@ -47,9 +51,9 @@ public partial class RustyMissile
         // life.
         Juice.Instance.Delay(10f, delegate()
         {
-            // mActive guards against destroying a missile that was already recycled by a hit and
-            // respawned.
-            if (mActive)
+            // mActive guards against destroying a missile that was already recycled by a hit, the
+            // start time against destroying its next life.
+            if (mActive && startTime == tStart)
                 ObjectManager.Destroy(gameObject);
         });
     }
