@@ -110,6 +110,11 @@ public class RustyTurret : AutoTurret
                 Juice.Instance.MoveTo(mRusty.transform, 3.5f, Vector3.zero, false, Juice.Instance.Exponential, delegate() { });
                 Juice.Instance.Delay(2.5f, delegate()
                 {
+                    // A boss that died during the wait gets no barrage values, since the restore
+                    // only happens after the spin.
+                    if (mRusty.mIsRustyDead)
+                        return;
+
                     // The original bullet count and fire rate are saved here and restored only in
                     // the spin callback, so they must not change while the spin runs.
                     mOriginalBulletCount = mBulletCount;
@@ -118,11 +123,6 @@ public class RustyTurret : AutoTurret
                     mFireRate = 0.01f;
                     mRusty.isSuperFire = true;
                     mRusty.isPreSuperFire = false;
-
-                    // If the boss dies at this point the barrage values stay applied and
-                    // isSuperFire stays true, since the restore only happens after the spin.
-                    if (mRusty.mIsRustyDead)
-                        return;
 
                     Juice.Instance.Spin(mRotatePiece.transform, 6.5f, 3f, new Vector3(0, 0, 1), Juice.Instance.Exponential, true, delegate()
                     {
