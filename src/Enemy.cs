@@ -581,9 +581,8 @@ public class Enemy : MonoBehaviour, IDamagable
 			Vector2 aDir = aVel.normalized;
 			Vector2 aPos = aRB.position;
 			Vector2 mTarget = aPos + aVel;
-			// The angle is taken from the world-space point position plus velocity, not from the
-			// velocity alone.
-			float angle = Mathf.Atan2(mTarget.y, mTarget.x) * Mathf.Rad2Deg;
+			// The effect turns along the bullet's travel.
+			float angle = Mathf.Atan2(aVel.y, aVel.x) * Mathf.Rad2Deg;
 
 			if(mOnHitSpawns.Length > 0) {
 				Instantiate(mOnHitSpawns[UnityEngine.Random.Range(0, mOnHitSpawns.Length)], aPos + (aDir * 0.4f), Quaternion.AngleAxis(angle, Vector3.forward));
