@@ -142,8 +142,9 @@ public class Level
     public void ForceCompleteLevel()
     {
         // Pushes the start time far into the past so the elapsed play time becomes huge on the
-        // next Update.
+        // next Update, and marks every node used, so the level ends once the field is clear.
         mLevelStartTime = -1e10f;
+        mCurrentNodeIndex = mSpawnPattern.nodes.Count;
     }
 
     public void Update()
