@@ -69,9 +69,11 @@ public class TestSpawner : MonoBehaviour
         }
         if (spawnItemData.IsBoss)
         {
-            spawnItemInstance.SetActive(false);
+            // The reveal holds this boss, not whichever one the field points at by then.
+            GameObject tBoss = spawnItemInstance;
+            tBoss.SetActive(false);
             // Bosses are hidden for 2.5 seconds after spawning before they appear.
-            Juice.Instance.Delay(2.5f, () => { spawnItemInstance.SetActive(true); });
+            Juice.Instance.Delay(2.5f, () => { tBoss.SetActive(true); });
         }
         return spawnItemInstance;
     }
@@ -101,11 +103,12 @@ public class TestSpawner : MonoBehaviour
                 }
                 if(spawnItemData.IsBoss)
                 {
+                    GameObject tBoss = spawnItemInstance;
                     // Hiding is put off for 0.01 seconds before the 2.5 second reveal starts.
                     Juice.Instance.Delay(0.01f, () =>
                     { 
-                        spawnItemInstance.SetActive(false);
-                        Juice.Instance.Delay(2.5f, () => { spawnItemInstance.SetActive(true); });
+                        tBoss.SetActive(false);
+                        Juice.Instance.Delay(2.5f, () => { tBoss.SetActive(true); });
                     });
                 }
                 
