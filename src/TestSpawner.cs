@@ -87,6 +87,10 @@ public class TestSpawner : MonoBehaviour
             if (spawnItemInstance == null && GameManager.Instance.State == State.InGame && active)
             {
                 spawnItemInstance = Instantiate(spawnItemData.Prefab, transform.position, Quaternion.identity) as GameObject;
+                if (randomSpawnLocation)
+                {
+                    spawnItemInstance.transform.position = GameManager.Instance.FindEnemySpawnPos();
+                }
                 Enemy enemy = spawnItemInstance.GetComponent<Enemy>();
                 spawnItemData.Difficulty = spawnDifficulty;
                 if(enemy != null)
