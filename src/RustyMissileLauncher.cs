@@ -16,10 +16,11 @@ public partial class RustyMissileLauncher : MonoBehaviour {
 
     public void ShootMissile(int numMissiles, RustyHubble aRusty)
     {
-        // A new volley is ignored while one salvo is running, but the flag is only set inside each
-        // delayed burst.
+        // A new volley is ignored while one salvo is running: the flag is set here and cleared by
+        // the last burst.
         if (!mIsFiring)
         {
+            mIsFiring = true;
 			// This local array hides the component's transform for the rest of the method.
 			Transform[] transform = { mTip1, mTip2, mTip3 };
 
@@ -29,8 +30,6 @@ public partial class RustyMissileLauncher : MonoBehaviour {
 
                 // Bursts start 0.65 s apart; each burst fires one missile from every tip.
                 Juice.Instance.Delay(i * 0.65f, () => {
-                    mIsFiring = true;
-                    
 					if (aRusty.Active)
 					{
 						var r2D = Random.insideUnitCircle * 5;
@@ -51,7 +50,10 @@ public partial class RustyMissileLauncher : MonoBehaviour {
 							mMissileGO.GetComponent<RustyMissile>().MoveToTarget(goalPos);
 						}
 					}
-					mIsFiring = false;
+					if (index == numMissiles - 1)
+					{
+						mIsFiring = false;
+					}
 				}, gameObject);
             }
         }
