@@ -69,9 +69,11 @@ public class TestSpawner : MonoBehaviour
         }
         if (spawnItemData.IsBoss)
         {
-            spawnItemInstance.SetActive(false);
+            // The reveal holds this boss, not whichever one the field points at by then.
+            GameObject tBoss = spawnItemInstance;
+            tBoss.SetActive(false);
             // Bosses are hidden for 2.5 seconds after spawning before they appear.
-            Juice.Instance.Delay(2.5f, () => { spawnItemInstance.SetActive(true); });
+            Juice.Instance.Delay(2.5f, () => { tBoss.SetActive(true); });
         }
         return spawnItemInstance;
     }
@@ -85,6 +87,10 @@ public class TestSpawner : MonoBehaviour
             if (spawnItemInstance == null && GameManager.Instance.State == State.InGame && active)
             {
                 spawnItemInstance = Instantiate(spawnItemData.Prefab, transform.position, Quaternion.identity) as GameObject;
+                if (randomSpawnLocation)
+                {
+                    spawnItemInstance.transform.position = GameManager.Instance.FindEnemySpawnPos();
+                }
                 Enemy enemy = spawnItemInstance.GetComponent<Enemy>();
                 spawnItemData.Difficulty = spawnDifficulty;
                 if(enemy != null)
@@ -101,11 +107,12 @@ public class TestSpawner : MonoBehaviour
                 }
                 if(spawnItemData.IsBoss)
                 {
+                    GameObject tBoss = spawnItemInstance;
                     // Hiding is put off for 0.01 seconds before the 2.5 second reveal starts.
                     Juice.Instance.Delay(0.01f, () =>
                     { 
-                        spawnItemInstance.SetActive(false);
-                        Juice.Instance.Delay(2.5f, () => { spawnItemInstance.SetActive(true); });
+                        tBoss.SetActive(false);
+                        Juice.Instance.Delay(2.5f, () => { tBoss.SetActive(true); });
                     });
                 }
                 
