@@ -479,10 +479,10 @@ public class BGLayer : MonoBehaviour
 				Destroy(testPool);
 			}
 
-			// Every placement raises the sort order of every planet again, adding 10 per planet
-			// index each time, so later planets draw above earlier ones.
-			int layerValue = 1;
-			for(int i = 0; i < planets.Count; i++) {
+			// Only a planet placed here is raised, by 10 for itself and each planet placed before
+			// it, so later planets draw above earlier ones.
+			int layerValue = planets.Count;
+			for(int i = planets.Count - 1; i < planets.Count && bgObject.Data.Type == BGType.Planet; i++) {
 				SpriteRenderer[] renderArray = planets[i].GetComponentsInChildren<SpriteRenderer>();
 				foreach(SpriteRenderer planetRender in renderArray) {
 					planetRender.sortingOrder = planetRender.sortingOrder + (10 * layerValue);
