@@ -41,7 +41,8 @@ public class BGPlanet : MonoBehaviour
 		mBase.color = mStartColor;
 		mGlow.color = mBaseColor;
 		rotationSpeed = Random.Range(-3f, 3f);
-		// radius is never assigned here, so it stays 0 and the planet snaps onto the centre.
+		// The orbit keeps the distance the planet starts at from its base.
+		radius = Vector3.Distance(transform.position, center.position);
 		transform.position = (transform.position - center.position).normalized * radius + center.position;
 	}
 	
