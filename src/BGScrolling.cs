@@ -95,7 +95,7 @@ public class BGScrolling : MonoBehaviour {
 		Instance = this;
 
 		// Spawn prefabs are cloned once, hidden and deactivated, and each spawned decoration is
-		// cloned from these copies.
+		// cloned from these copies and switched on.
 		mStarSpawnsInstance = new GameObject[mStarSpawns.Length];
 		for (int i = 0; i < mStarSpawns.Length; i++)
 		{
@@ -551,6 +551,7 @@ public class BGScrolling : MonoBehaviour {
 		if (aBGSpawns[aSpecifiedObject] != null)
 		{
 			GameObject BGSpawn = Instantiate(aBGSpawns[aSpecifiedObject], aSpawnPosition, Quaternion.identity) as GameObject;
+			BGSpawn.SetActive(true);
 			CheckIfParticleSystem(BGSpawn, aBGParent);
 			BGSpawn.transform.parent = aBGParent;
 			
