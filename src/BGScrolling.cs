@@ -245,19 +245,19 @@ public class BGScrolling : MonoBehaviour {
 				break;
 			}
 			//Star Layer
-			DrawBackgroundLayer(SpawnCloudBoth, mStarChildren, mStarSpawnsInstance,mMaxStarSpawns, mStarSpawnRates, factor, true, mStarSpawnTimer);
+			DrawBackgroundLayer(SpawnCloudBoth, mStarChildren, mStarSpawnsInstance,mMaxStarSpawns, mStarSpawnRates, factor, true, ref mStarSpawnTimer);
 
 			//BackBG Layer
-			DrawBackgroundLayer(mBackBG, mBackBGChildren, mBackBGSpawnsInstance, mMaxBackBGSpawns, mBackBGSpawnRates, mBackBGSpeed, true, mBackBGSpawnTimer);
+			DrawBackgroundLayer(mBackBG, mBackBGChildren, mBackBGSpawnsInstance, mMaxBackBGSpawns, mBackBGSpawnRates, mBackBGSpeed, true, ref mBackBGSpawnTimer);
 
 			//FrontBG Layer
-			DrawBackgroundLayer(mFrontBG, mFrontBGChildren, mFrontBGSpawnsInstance, mMaxFrontBGSpawns , mFrontBGSpawnRates, mFrontBGSpeed, true, mFrontBGSpawnTimer);
+			DrawBackgroundLayer(mFrontBG, mFrontBGChildren, mFrontBGSpawnsInstance, mMaxFrontBGSpawns , mFrontBGSpawnRates, mFrontBGSpeed, true, ref mFrontBGSpawnTimer);
 
 			//BackFG Layer
-			DrawBackgroundLayer(mBackFG, mBackFGChildren, mBackFGSpawnsInstance, mMaxBackFGSpawns, mBackFGSpawnRates, mBackFGSpeed, true, mBackFGSpawnTimer);
+			DrawBackgroundLayer(mBackFG, mBackFGChildren, mBackFGSpawnsInstance, mMaxBackFGSpawns, mBackFGSpawnRates, mBackFGSpeed, true, ref mBackFGSpawnTimer);
 
 			//FrontFG Layer
-			DrawBackgroundLayer(mFrontFG, mFrontFGChildren, mFrontFGSpawnsInstance, mMaxFrontFGSpawns, mFrontFGSpawnRates, mFrontFGSpeed, true, mFrontFGSpawnTimer);
+			DrawBackgroundLayer(mFrontFG, mFrontFGChildren, mFrontFGSpawnsInstance, mMaxFrontFGSpawns, mFrontFGSpawnRates, mFrontFGSpeed, true, ref mFrontFGSpawnTimer);
 
 			//Calculate the CameraY
 
@@ -413,17 +413,16 @@ public class BGScrolling : MonoBehaviour {
 	                                 float layerBGSpawnRate, 
 	                                 float layerBGSpeed, 
 	                                 bool drawAtCenter, 
-	                                 float layerSpawnTimer)
+	                                 ref float layerSpawnTimer)
 	{
 
 		 mSpawnPosition = GameManager.Instance.FindSpawnPos(1.5f, 1.7f, -1, 1);
 		
-		 // layerSpawnTimer is passed by value, so resetting it below leaves the field unchanged
-		 // and the time test keeps comparing against the start time.
+		 // The layer's timer restarts at each spawn, so the next waits a full spawn rate.
 		 if(Time.time - layerSpawnTimer >= layerBGSpawnRate && layerBGChildren.Count < layerMaxBGSpawns)
 		 {
 			 DrawLayerObject(layerBGSpawns, layerBGChildren, aBGTransform, true);
-			 layerSpawnTimer = 0;	 
+			 layerSpawnTimer = Time.time;	 
 		 }
 		
 		// Removing inside this forward loop shifts the next child into index i, so that child
