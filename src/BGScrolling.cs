@@ -346,16 +346,18 @@ public class BGScrolling : MonoBehaviour {
 	bool alteringSpeed = false;
 	
 	/// <summary>
-	/// Clearing the flag stops any running transition on its next step before the new one begins.
+	/// Any running transition is stopped before the new one begins.
 	/// </summary>
 	public void ResetSpeed(float aTransitionSpeed = 1, bool aSmooth = true)
 	{
+		StopAllCoroutines();
 		alteringSpeed = false;
 		StartCoroutine(CoSetSpeed(1, aTransitionSpeed, aSmooth, true));
 	}
 	
 	public void SetSpeed(float aSpeedPercentage, float aTransitionSpeed = 1, bool aSmooth = true)
 	{
+		StopAllCoroutines();
 		alteringSpeed = false;
 		StartCoroutine(CoSetSpeed(aSpeedPercentage, aTransitionSpeed, aSmooth));
 	}
