@@ -380,8 +380,7 @@ public class BGScrolling : MonoBehaviour {
 			yield break;
 		}
 		
-		// Lerp only approaches its target, so the loop stops inside 0.1 and the speed stays a
-		// little off the target.
+		// Lerp only approaches its target, so once inside 0.1 the speed is set to the target.
 		while (Mathf.Abs(mBGSpeed - newSpeed) > 0.1f)
 		{
 			if (!alteringSpeed)
@@ -391,6 +390,7 @@ public class BGScrolling : MonoBehaviour {
 			mBGSpeed = Mathf.Lerp(mBGSpeed, newSpeed, 0.1f*aTransitionSpeed);
 			yield return new WaitForFixedUpdate();
 		}
+		mBGSpeed = newSpeed;
 	}
 
 	private void UpdateHorizontalParalax(Transform aBGLayer, float aBGParallaxSpeed)
