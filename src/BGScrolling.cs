@@ -284,13 +284,13 @@ public class BGScrolling : MonoBehaviour {
 
 	private void InitializeBackground()
 	{
-		// Random.Range with ints excludes the upper bound, and when it is not above 2 it yields 2,
-		// so at the default maximum of 1 each layer starts with two objects.
-		int rand1 = Random.Range (2, mMaxStarSpawns-2);
-		int rand2 = Random.Range (2, mMaxBackBGSpawns-2);
-		int rand3 = Random.Range (2, mMaxFrontBGSpawns-2);
-		int rand4 = Random.Range (2, mMaxBackFGSpawns-2);
-		int rand5 = Random.Range (2, mMaxFrontFGSpawns-2);
+		// Random.Range with ints excludes the upper bound; at a small maximum the bounds cross and
+		// the draw can pass it, so each start count is capped at its layer's maximum.
+		int rand1 = Mathf.Min(Random.Range (2, mMaxStarSpawns-2), mMaxStarSpawns);
+		int rand2 = Mathf.Min(Random.Range (2, mMaxBackBGSpawns-2), mMaxBackBGSpawns);
+		int rand3 = Mathf.Min(Random.Range (2, mMaxFrontBGSpawns-2), mMaxFrontBGSpawns);
+		int rand4 = Mathf.Min(Random.Range (2, mMaxBackFGSpawns-2), mMaxBackFGSpawns);
+		int rand5 = Mathf.Min(Random.Range (2, mMaxFrontFGSpawns-2), mMaxFrontFGSpawns);
 
 		for(int i=0; i<rand1; i++)
 		{
@@ -427,9 +427,8 @@ public class BGScrolling : MonoBehaviour {
 			 layerSpawnTimer = Time.time;	 
 		 }
 		
-		// Removing inside this forward loop shifts the next child into index i, so that child
-		// moves one frame less.
-		for(int i=0; i<layerBGChildren.Count; i++)
+		// Runs backward, so removing a child leaves the ones still to move at their indices.
+		for(int i=layerBGChildren.Count-1; i>=0; i--)
 		{
 			GameObject go = layerBGChildren[i];
 			
