@@ -109,15 +109,14 @@ public class BGLayer : MonoBehaviour
     public void PopulateLayer()
     {
         int prev = 0;
-		// Random.Range with ints excludes the upper bound and is re-evaluated each iteration, so
-		// the count is not fixed in advance.
-		for(int i = 0; i < Random.Range(mMinJunk, mMaxJunk); i++) {
-			// The int upper bound is exclusive, so the last junk entry is never picked here.
-			int rand = Random.Range(0, mJunk.Length - 1);
+		// Each count is drawn once; Random.Range with ints excludes the upper bound.
+		int junkCount = Random.Range(mMinJunk, mMaxJunk);
+		for(int i = 0; i < junkCount; i++) {
+			int rand = Random.Range(0, mJunk.Length);
 			
 			// A single reroll lowers but does not rule out the same junk twice in a row.
 			if(prev == rand) {
-				rand = Random.Range(0, mJunk.Length - 1);
+				rand = Random.Range(0, mJunk.Length);
 			}
 
 			prev = rand;
@@ -131,7 +130,8 @@ public class BGLayer : MonoBehaviour
 			}
 		}
 		else {
-			for(int i = 0; i < Random.Range(mMinGasses,mMaxGasses); i++) {
+			int gasCount = Random.Range(mMinGasses,mMaxGasses);
+			for(int i = 0; i < gasCount; i++) {
 				// Gas entries 1 to 3 are reserved for the front layer and 4 onward for the others;
 				// this needs at least 5 gas assets.
 				int rand = Random.Range(4, mGasses.Length);
@@ -153,7 +153,8 @@ public class BGLayer : MonoBehaviour
 			}
 		}
 		else {
-			for(int i = 0; i < Random.Range(mMinStars, mMaxStars); i++) {
+			int starCount = Random.Range(mMinStars, mMaxStars);
+			for(int i = 0; i < starCount; i++) {
 				// Star entries follow the same split as gases: 1 to 3 for precedence 0, 4 onward
 				// otherwise.
 				int rand = Random.Range(4, mStars.Length);
@@ -280,10 +281,12 @@ public class BGLayer : MonoBehaviour
 				// and scale.
 				mGrid.getJunkList().Remove(mGrid.getJunkList()[i]);
 				Destroy(asd);
+				// The next junk has moved into index i, so it is checked next.
+				i--;
 
-                int rand = Random.Range(0, mJunk.Length - 1);
+                int rand = Random.Range(0, mJunk.Length);
                 if(prev == rand) {
-                    rand = Random.Range(0, mJunk.Length - 1);
+                    rand = Random.Range(0, mJunk.Length);
                 }
 
                 prev = rand;
