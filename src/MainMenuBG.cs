@@ -129,6 +129,7 @@ public class MainMenuBG : MonoBehaviour {
 		
 		for (int i = 0; i < numParticlesAlive; i++) {
 			aPartSystemParticles[i].startSize = sizeEffector;
+			aPartSystemParticles[i].startColor = gradient.Evaluate(colorEffector);
 		}
 		
 		aPartSystem.SetParticles(aPartSystemParticles, numParticlesAlive);

@@ -6,6 +6,7 @@ namespace UnityEngine {
 	public class ParticleSystem : Component {
 		public struct Particle {
 			public float startSize;
+			public Color startColor;
 		}
 
 		public struct MinMaxGradient {
