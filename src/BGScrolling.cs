@@ -95,7 +95,7 @@ public class BGScrolling : MonoBehaviour {
 		Instance = this;
 
 		// Spawn prefabs are cloned once, hidden and deactivated, and each spawned decoration is
-		// cloned from these copies.
+		// cloned from these copies and switched on.
 		mStarSpawnsInstance = new GameObject[mStarSpawns.Length];
 		for (int i = 0; i < mStarSpawns.Length; i++)
 		{
@@ -245,19 +245,19 @@ public class BGScrolling : MonoBehaviour {
 				break;
 			}
 			//Star Layer
-			DrawBackgroundLayer(SpawnCloudBoth, mStarChildren, mStarSpawnsInstance,mMaxStarSpawns, mStarSpawnRates, factor, true, mStarSpawnTimer);
+			DrawBackgroundLayer(SpawnCloudBoth, mStarChildren, mStarSpawnsInstance,mMaxStarSpawns, mStarSpawnRates, factor, true, ref mStarSpawnTimer);
 
 			//BackBG Layer
-			DrawBackgroundLayer(mBackBG, mBackBGChildren, mBackBGSpawnsInstance, mMaxBackBGSpawns, mBackBGSpawnRates, mBackBGSpeed, true, mBackBGSpawnTimer);
+			DrawBackgroundLayer(mBackBG, mBackBGChildren, mBackBGSpawnsInstance, mMaxBackBGSpawns, mBackBGSpawnRates, mBackBGSpeed, true, ref mBackBGSpawnTimer);
 
 			//FrontBG Layer
-			DrawBackgroundLayer(mFrontBG, mFrontBGChildren, mFrontBGSpawnsInstance, mMaxFrontBGSpawns , mFrontBGSpawnRates, mFrontBGSpeed, true, mFrontBGSpawnTimer);
+			DrawBackgroundLayer(mFrontBG, mFrontBGChildren, mFrontBGSpawnsInstance, mMaxFrontBGSpawns , mFrontBGSpawnRates, mFrontBGSpeed, true, ref mFrontBGSpawnTimer);
 
 			//BackFG Layer
-			DrawBackgroundLayer(mBackFG, mBackFGChildren, mBackFGSpawnsInstance, mMaxBackFGSpawns, mBackFGSpawnRates, mBackFGSpeed, true, mBackFGSpawnTimer);
+			DrawBackgroundLayer(mBackFG, mBackFGChildren, mBackFGSpawnsInstance, mMaxBackFGSpawns, mBackFGSpawnRates, mBackFGSpeed, true, ref mBackFGSpawnTimer);
 
 			//FrontFG Layer
-			DrawBackgroundLayer(mFrontFG, mFrontFGChildren, mFrontFGSpawnsInstance, mMaxFrontFGSpawns, mFrontFGSpawnRates, mFrontFGSpeed, true, mFrontFGSpawnTimer);
+			DrawBackgroundLayer(mFrontFG, mFrontFGChildren, mFrontFGSpawnsInstance, mMaxFrontFGSpawns, mFrontFGSpawnRates, mFrontFGSpeed, true, ref mFrontFGSpawnTimer);
 
 			//Calculate the CameraY
 
@@ -284,13 +284,13 @@ public class BGScrolling : MonoBehaviour {
 
 	private void InitializeBackground()
 	{
-		// Random.Range with ints excludes the upper bound, and when it is not above 2 it yields 2,
-		// so at the default maximum of 1 each layer starts with two objects.
-		int rand1 = Random.Range (2, mMaxStarSpawns-2);
-		int rand2 = Random.Range (2, mMaxBackBGSpawns-2);
-		int rand3 = Random.Range (2, mMaxFrontBGSpawns-2);
-		int rand4 = Random.Range (2, mMaxBackFGSpawns-2);
-		int rand5 = Random.Range (2, mMaxFrontFGSpawns-2);
+		// Random.Range with ints excludes the upper bound; at a small maximum the bounds cross and
+		// the draw can pass it, so each start count is capped at its layer's maximum.
+		int rand1 = Mathf.Min(Random.Range (2, mMaxStarSpawns-2), mMaxStarSpawns);
+		int rand2 = Mathf.Min(Random.Range (2, mMaxBackBGSpawns-2), mMaxBackBGSpawns);
+		int rand3 = Mathf.Min(Random.Range (2, mMaxFrontBGSpawns-2), mMaxFrontBGSpawns);
+		int rand4 = Mathf.Min(Random.Range (2, mMaxBackFGSpawns-2), mMaxBackFGSpawns);
+		int rand5 = Mathf.Min(Random.Range (2, mMaxFrontFGSpawns-2), mMaxFrontFGSpawns);
 
 		for(int i=0; i<rand1; i++)
 		{
@@ -346,16 +346,18 @@ public class BGScrolling : MonoBehaviour {
 	bool alteringSpeed = false;
 	
 	/// <summary>
-	/// Clearing the flag stops any running transition on its next step before the new one begins.
+	/// Any running transition is stopped before the new one begins.
 	/// </summary>
 	public void ResetSpeed(float aTransitionSpeed = 1, bool aSmooth = true)
 	{
+		StopAllCoroutines();
 		alteringSpeed = false;
 		StartCoroutine(CoSetSpeed(1, aTransitionSpeed, aSmooth, true));
 	}
 	
 	public void SetSpeed(float aSpeedPercentage, float aTransitionSpeed = 1, bool aSmooth = true)
 	{
+		StopAllCoroutines();
 		alteringSpeed = false;
 		StartCoroutine(CoSetSpeed(aSpeedPercentage, aTransitionSpeed, aSmooth));
 	}
@@ -378,8 +380,7 @@ public class BGScrolling : MonoBehaviour {
 			yield break;
 		}
 		
-		// Lerp only approaches its target, so the loop stops inside 0.1 and the speed stays a
-		// little off the target.
+		// Lerp only approaches its target, so once inside 0.1 the speed is set to the target.
 		while (Mathf.Abs(mBGSpeed - newSpeed) > 0.1f)
 		{
 			if (!alteringSpeed)
@@ -389,6 +390,7 @@ public class BGScrolling : MonoBehaviour {
 			mBGSpeed = Mathf.Lerp(mBGSpeed, newSpeed, 0.1f*aTransitionSpeed);
 			yield return new WaitForFixedUpdate();
 		}
+		mBGSpeed = newSpeed;
 	}
 
 	private void UpdateHorizontalParalax(Transform aBGLayer, float aBGParallaxSpeed)
@@ -413,22 +415,20 @@ public class BGScrolling : MonoBehaviour {
 	                                 float layerBGSpawnRate, 
 	                                 float layerBGSpeed, 
 	                                 bool drawAtCenter, 
-	                                 float layerSpawnTimer)
+	                                 ref float layerSpawnTimer)
 	{
 
 		 mSpawnPosition = GameManager.Instance.FindSpawnPos(1.5f, 1.7f, -1, 1);
 		
-		 // layerSpawnTimer is passed by value, so resetting it below leaves the field unchanged
-		 // and the time test keeps comparing against the start time.
+		 // The layer's timer restarts at each spawn, so the next waits a full spawn rate.
 		 if(Time.time - layerSpawnTimer >= layerBGSpawnRate && layerBGChildren.Count < layerMaxBGSpawns)
 		 {
 			 DrawLayerObject(layerBGSpawns, layerBGChildren, aBGTransform, true);
-			 layerSpawnTimer = 0;	 
+			 layerSpawnTimer = Time.time;	 
 		 }
 		
-		// Removing inside this forward loop shifts the next child into index i, so that child
-		// moves one frame less.
-		for(int i=0; i<layerBGChildren.Count; i++)
+		// Runs backward, so removing a child leaves the ones still to move at their indices.
+		for(int i=layerBGChildren.Count-1; i>=0; i--)
 		{
 			GameObject go = layerBGChildren[i];
 			
@@ -551,6 +551,7 @@ public class BGScrolling : MonoBehaviour {
 		if (aBGSpawns[aSpecifiedObject] != null)
 		{
 			GameObject BGSpawn = Instantiate(aBGSpawns[aSpecifiedObject], aSpawnPosition, Quaternion.identity) as GameObject;
+			BGSpawn.SetActive(true);
 			CheckIfParticleSystem(BGSpawn, aBGParent);
 			BGSpawn.transform.parent = aBGParent;
 			
