@@ -19,7 +19,7 @@ public class Shields : MonoBehaviour, IUpgradable
 			Player.Instance.PlayerCombat.ShieldLevel = Player.Instance.PlayerCombat.ShieldLevel + 0.075f;
 		} else if(aUpgrade.UpgradeID == 3)
 		{
-			Player.Instance.PlayerCombat.ShieldLevel = Player.Instance.PlayerCombat.ShieldLevel + 0.9f;
+			Player.Instance.PlayerCombat.ShieldLevel = Player.Instance.PlayerCombat.ShieldLevel + 0.09f;
 		}
 	}
 
