@@ -81,13 +81,14 @@ public class Bullet : BaseRecyclable
 	}
 
 	/// <summary>
-	/// Recycled bullets return to their prefab values, which undoes the turret's modifiers from
-	/// their previous use.
+	/// Recycled bullets return to their prefab values and roll their damage again, which undoes
+	/// the turret's modifiers from their previous use.
 	/// </summary>
 	override protected void OnRestart(){
 		mSpeed = mOriginalSpeed;
 		mDamage = mOriginalDamage;
 		mDamageVariance = mOriginalDamageVariance;
+		CalculateDamage();
 		mActive = true;
 
 		mIsLive = true;
