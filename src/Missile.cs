@@ -19,6 +19,7 @@ public class Missile : BaseRecyclable
 
     float mThisAcceleration;
     float mThisTopSpeed;
+    float mStartRotationAcceleration;
 
     //
     // Privates
@@ -35,6 +36,7 @@ public class Missile : BaseRecyclable
         // serialized base values.
         mThisAcceleration = acceleration;
         mThisTopSpeed = topSpeed;
+        mStartRotationAcceleration = rotationAcceleration;
     }
 
     protected override void OnRestart()
@@ -47,11 +49,15 @@ public class Missile : BaseRecyclable
         mActive = true;
         mThisAcceleration = acceleration;
         mThisTopSpeed = topSpeed;
+        rotationAcceleration = mStartRotationAcceleration;
 
-        // Player missiles self-destruct after 5 s unless a hit has already cleared mActive.
+        // Player missiles self-destruct after 5 s unless a hit has already cleared mActive or the
+        // missile was recycled and fired again since.
+        startTime = Time.time;
+        float tStart = startTime;
         Juice.Instance.Delay(5f, delegate()
         {
-            if (mActive)
+            if (mActive && startTime == tStart)
                 ObjectManager.Destroy(gameObject);
         });
     }
