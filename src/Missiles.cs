@@ -114,7 +114,7 @@ public class Missiles : MonoBehaviour, IUsable, IUpgradable
 				if(aEnemies[j] != null)
 				{
 					total++;
-					if(total > mMissilesToFire || total > aEnemies.Length)
+					if(total > mMissilesToFire || total > aEnemies.Length + shields.Length)
 					{
 						return true;
 					}
