@@ -140,9 +140,10 @@ public class LaserBeamObject : MonoBehaviour {
 		Vector3 targetPos = transform.position;
 		Vector3 iPoint = STMath.LineIntersectionPoint(targetPos, lineEndPos, boundary[0], boundary[1]);
 
-		// Only colliders on the Elevated layer are hit, and their parent must hold the Enemy.
+		// Only colliders on the Elevated layer are hit, and their parent must hold the Enemy. The
+		// cast ends at the beam's tip, or at the screen edge once the tip has passed it.
 		int mask = 1 << LayerMask.NameToLayer("Elevated");
-		RaycastHit2D hit = Physics2D.Linecast(targetPos, iPoint, mask);
+		RaycastHit2D hit = Physics2D.Linecast(targetPos, lineEndPos.x < iPoint.x ? lineEndPos : iPoint, mask);
 
 		if (hit.collider != null)
 		{
