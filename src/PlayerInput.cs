@@ -250,6 +250,12 @@ public class PlayerInput : Player
             return lastMovePos;
         }
 
+        // A deactivated ship holds the position stored when it was deactivated
+        if (!mActivated)
+        {
+            return lastMovePos;
+        }
+
         switch (mInputType)
         {
             case InputType.Touch:
