@@ -77,7 +77,7 @@ public class LaserShotgun : Shotgun {
         Vector3 mHeading = mMousePos - mOriginPos;
 
         //****convert aTargetPos into a line infinitly long
-        mMousePos += (mMousePos + (mHeading * 10));
+        mMousePos += mHeading * 10;
 
         //****If the new aim vector drops off screen then set aTargetPos where the line intersects
         var mCameraBounds = ObjectManager.OrthographicBounds(Camera.main).extents;
