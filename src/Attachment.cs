@@ -36,9 +36,7 @@ public class Attachment : Item, IUpgradable
     {
         GameObject thisObject = (GameObject)GameObject.Instantiate(Data.Prefab, aPos, aRot);
         thisObject.transform.parent = attachPos;
-        // This sets the world position, not the local one, so the passed aPos is replaced by the
-        // world origin.
-        thisObject.transform.position = Vector3.zero;
+        thisObject.transform.localPosition = Vector3.zero;
         mSpawnedObject = thisObject;
 
         return thisObject;
