@@ -164,26 +164,26 @@ public class PlayerCombat : Player, IDamagable {
     }
 	
 	/// <summary>
-	/// Custom damage and the preset amount are two separate hits. The frame protection window set
-	/// by the first hit makes the second one return early, so the preset amount can be lost.
+	/// Custom damage and the preset amount are added up and taken as one hit, so the frame
+	/// protection window that a hit sets cannot drop either of them.
 	/// </summary>
 	public void ForceTakeDamage(DamageAmount aDamageAmount = DamageAmount.None, int aCustomDamage=0)
 	{
 		if (Damageable && Player.Instance.PlayerVisuals.Materialized)
 		{	
-			LoseCargo(aCustomDamage);
 			switch(aDamageAmount)
 			{
 			case DamageAmount.Small:
-				LoseCargo(10);
+				aCustomDamage += 10;
 				break;
 			case DamageAmount.Medium:
-				LoseCargo(15);
+				aCustomDamage += 15;
 				break;
 			case DamageAmount.Large:
-				LoseCargo(20);
+				aCustomDamage += 20;
 				break;
 			}
+			LoseCargo(aCustomDamage);
 			PlayerVisuals.SpawnDamageEffect();	
 		}
 	}
