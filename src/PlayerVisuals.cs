@@ -17,6 +17,7 @@ public class PlayerVisuals : MonoBehaviour
     private bool mMaterialized = true;
 
     private ParticleSystem mHealthSystem;
+    private int mHealthEffects;
 
     private bool mIsCooldown;
 
@@ -153,12 +154,13 @@ public class PlayerVisuals : MonoBehaviour
     public void HealthIncrease()
     {
         mHealthSystem.gameObject.SetActive(true);
+        mHealthEffects++;
 
         mHealthSystem.Emit(1);
-        // The health particle object is switched off 4 seconds after emitting one particle; a
-        // second call inside that window is switched off by the first call's timer.
+        // The health particle object is switched off 4 seconds after the last call's particle.
         Juice.Instance.Delay(4f, () => {
-            mHealthSystem.gameObject.SetActive(false); });
+            if (--mHealthEffects == 0)
+                mHealthSystem.gameObject.SetActive(false); });
     }
     
     public void Fire()
@@ -244,8 +246,10 @@ public class PlayerVisuals : MonoBehaviour
             }
             else
             {
+                // Out of range, focus is dropped the same way and the camera left as it is.
                 mFocusObject = null;
                 mFocusBullet = null;
+                return;
             }
         }
         else
