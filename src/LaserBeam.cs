@@ -55,7 +55,7 @@ public class LaserBeam : MonoBehaviour {
 
 
         Color c1 = mLaserColor.Evaluate(0.0f);
-        Color c2 = mLaserColor.Evaluate(0.1f);
+        Color c2 = mLaserColor.Evaluate(1.0f);
 
         mLaser.SetColors(c1, c2);
 
@@ -79,9 +79,9 @@ public class LaserBeam : MonoBehaviour {
     
     public void SetTarget(Vector2 target)
     {
-        UpdateStart();
-        
         mTarget = target;
+
+        UpdateStart();
     }
 
     public void UpdateStart()
