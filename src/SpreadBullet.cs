@@ -21,9 +21,9 @@ public class SpreadBullet : DirectionalBullet {
         for (int i = -(numBullets/2); i < (numBullets/2); i++)
         {
             var clone = ObjectManager.Instantiate(spreadBullet, transform.position, Quaternion.identity);
-            // Each step moves the aim 0.5 in x and -spreadFactor in y, fanning the pellets around
-            // aPos.
-            var temp = new Vector2(aPos.x + i * 0.5f, aPos.y + i * -spreadFactor);
+            // Each step moves the aim 0.5 in x and -spreadFactor in y; the half step centres the
+            // fan on aPos, at -1.5, -0.5, 0.5 and 1.5 steps for four pellets.
+            var temp = new Vector2(aPos.x + (i + 0.5f) * 0.5f, aPos.y + (i + 0.5f) * -spreadFactor);
             clone.GetComponent<Bullet>().OnFire(temp, aFaction);
         }
         ObjectManager.Destroy(gameObject, 0);
